@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum adCompany
+{
+	none = 0,
+	admob = 1 << 0,
+	chartboost = 1 << 1,
+	chartboostMainMenu = 1 << 2,
+	chartboostLevelStart = 1 << 3,
+	unity = 1 << 4,
+	unityadsMainMenu = 1 << 5,
+	unityadsLevelStart = 1 << 6
+}

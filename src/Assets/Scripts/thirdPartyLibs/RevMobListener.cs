@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RevMobListener : MonoBehaviour {
+
+    public RevMobListener()
+    {
+    }
+
+    public static void setup() {
+    }
+}

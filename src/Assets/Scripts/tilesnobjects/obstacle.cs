@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public enum obstacle
+{
+	none = 0,
+	path = 1 << 1,
+	block = 1 << 2,
+	pit = 1 << 3,
+	spike = 1 << 4,
+	saw_blade = 1 << 5,
+	sword_blade = 1 << 6,
+	gate_block = 1 << 7,
+	gate_button = 1 << 8,
+	path_cracked = 1 << 9,
+	fire = 1 << 10,
+	chest_blue = 1 << 11,
+	chest_red = 1 << 12,
+	chest_gold = 1 << 13,
+	chest_hero = 1 << 14,
+	settings_button = 1 << 15,
+	wizard = 1 << 16,
+	chainsaw = 1 << 17,
+	turbine = 1 <<  18,
+	path_turbine = 1 << 19,
+	path_web = 1 << 20,
+	path_spitter = 1 << 21,
+	fire_spitter = 1 << 22,
+	skeleton = 1 << 23,
+	quest = 1 << 24,
+	reward = 1 << 25,
+	revive = 1 << 26,
+	water = 1 << 27,
+	path_main = 1 << 28,
+	laser = 1 << 29,
+	lava = 1 << 30
+}
