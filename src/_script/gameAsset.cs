@@ -45,7 +45,7 @@ public class gameAsset{
 	
 	public bool needsUpdate;
 	
-	public gameAsset(GameObject _go, bool _grabMesh){
+	public gameAsset(GameObject _go, bool _grabMesh = false){
 		go = _go;
 		goName = _go.name;
 		

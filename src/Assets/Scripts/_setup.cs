@@ -93,7 +93,7 @@ public class _setup : MonoBehaviour{
 		update();
 		//update at 30 fps during battery saver mode
 		int newTargetFrameRate=60;
-		if((saveData.data.settings.getSettingsType() & SettingsType.batterySaver)>0){
+		if((saveData.data.settings.getSettingsType() & settingsType.battery)>0){
 			newTargetFrameRate=30;
 		}
 		if(Application.targetFrameRate!=newTargetFrameRate){
@@ -284,7 +284,7 @@ public class _setup : MonoBehaviour{
 				wizardMessages.newMessage(messageType.new_collectable,messageType.wizardOK,moodType.happy,messageCloseType.clickButton,true,true);//wizard says "you got one" and you click "great"
 				player.state=playerState.read;//hide currency stuff
 				player.newCollectable=false;
-				sound.playClip(sound.thisScript.heartNew);
+				sound.play(sound.thisScript.heartNew);
 			}else if(player.restartMessage==messageType.greeting_start){
 				wizardMessages.newMessage(player.restartMessage,messageType.none,moodType.hello,messageCloseType.wait5,true,false);
 			}else if(player.restartMessage==messageType.greeting_won){
@@ -356,7 +356,7 @@ public class _setup : MonoBehaviour{
 		}else if(state==gameState.interstitialWaitAfterRevive){
 			ads.mockupInterstitialInteract();
 			
-			if(ads.interstitialVisible==visibility.hidden){
+			if(ads.interstitialVisible==adCompany.none){
 				state=gameState.play;
 				death.nextState=deathScreenState.interstitialComplete;
 			}
@@ -370,7 +370,7 @@ public class _setup : MonoBehaviour{
 			
 		}else if(state==gameState.interstitialWait){
 			ads.mockupInterstitialInteract();
-			if(ads.interstitialVisible==visibility.hidden){
+			if(ads.interstitialVisible==adCompany.none){
 				state=gameState.restartFadeIn;
 			}
 		}else if(state==gameState.restartFadeIn){

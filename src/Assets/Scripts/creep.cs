@@ -1,14 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-public enum creepState
-{
-	disabled = 0,
-	climb,
-	chase,
-	fall,
-	detour
-}
-
 public class creep
 {
 	[System.NonSerialized]
@@ -163,7 +154,7 @@ public class creep
 		
 		bool hasSpiderTile = false;
 		if(tiles.tileList.Count > closestTileIndex &&  0 < tiles.tileList[closestTileIndex].holes.Count)
-		if(hasSpiderTile || 0 < ((int)tiles.tileList[closestTileIndex].activeObstacles & (int)obstacle.spider) )
+		if(hasSpiderTile || 0 < ((int)tiles.tileList[closestTileIndex].activeObstacles & (int)tileObstacles.spiders) )
 		{
 			active = true;
 			

@@ -1,11 +1,5 @@
 using UnityEngine;
 
-public enum logoState
-{
-	center,
-	hide,
-	side
-}
 
 public class logoObj
 {

@@ -156,22 +156,6 @@ public class questIcon
 	}
 }
 
-public enum menuType
-{
-	life,
-	attack,
-	electricity,
-	poison,
-	ice,
-	fire,
-	
-	items_side,		// collectables/special items...
-	items_top,		// upgrade items...
-
-	loot,
-	
-	scroll
-};
 
 
 

@@ -1,18 +1,5 @@
 using UnityEngine;
 
-public enum settingsType
-{
-	music,
-	graphics,
-	commix,
-	quit,
-	yes,
-	back,
-	title_email,
-	location_london,
-	friends
-}
-
 public class settingsIcon
 {
 	public string			name;

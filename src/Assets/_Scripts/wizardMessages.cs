@@ -545,7 +545,7 @@ public class wizardMessages : MonoBehaviour
 
     }
 
-    public static void newMessage(messageType t, messageType t2, moodType m, messageCloseType ct, bool forceNew, bool shake)
+    public static void newMessage(messageType t, messageType t2 = messageType.none, moodType m = moodType.info, messageCloseType ct = messageCloseType.rotate, bool forceNew = true, bool shake = false)
     {
         if (player.purchaseLock && t2 != messageType.wizardOK)
             return;

@@ -80,7 +80,7 @@ public class saveData{
 			}
 		}
 		
-		settings = new enumVal(settingsType.frameRate | settingsType.particles | settingsType.vibrate);
+		settings = new enumVal(settingsType.music | settingsType.sound | settingsType.analytics);
 		sensitivity = 0;
 		screenOrientation = 0;
 	
@@ -331,7 +331,7 @@ public class saveData{
 			try{
 				MemoryStream stream = new MemoryStream(Convert.FromBase64String(saveData));
 				BinaryFormatter formatter = new BinaryFormatter();
-				data = (saveData)formatter.Deserialize(stream);
+				data = (global::saveData)formatter.Deserialize(stream);
 			}catch(Exception e){
 				if(Debug.isDebugBuild){
 					throw new Exception();

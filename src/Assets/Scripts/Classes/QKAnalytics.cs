@@ -27,7 +27,7 @@ public class QKanalytics {
 	public static bool analyticsInitialized = false;
     public static int version = 0;
 
-    public static void processQueue(bool force){
+    public static void processQueue(bool force = false){
         if(queuedHits.Count > 0){
             if(force || Time.time - lastHitTime > remoteUpdate.analyticsInterval) {
                 Random.seed = (int)(Time.realtimeSinceStartup * 1000f);

@@ -9,5 +9,9 @@ public enum adCompany
 	chartboostLevelStart = 1 << 3,
 	unity = 1 << 4,
 	unityadsMainMenu = 1 << 5,
-	unityadsLevelStart = 1 << 6
+	unityadsLevelStart = 1 << 6,
+	applovin = 1 << 7,
+
+	chartboost_after_revive = chartboostLevelStart | unityadsLevelStart,
+	chartboost_after_restart = chartboostMainMenu | unityadsMainMenu
 }

@@ -30,7 +30,17 @@ public enum animatedObstacleType
 	deathSpin = 1 << 25,
 	conveyerBlock = 1 << 26,
 	laserStatue = 1 << 27,
-	lava = 1 << 28
+	lava = 1 << 28,
+	conveyer = 1 << 29,
+	toEnd = 1 << 30,
+	lethalObject = 1 << 0,
+
+	button = gate_button,
+	buttonGateSwitch = toEnd,
+	quest = quest_gate,
+	supressable = quest_gate,
+	belt = none,
+	deathSpin2 = lethalObject | spike
 }
 
 public enum animatedObstacleState

@@ -8,5 +8,16 @@ public enum messageCloseType
 	wait5 = 1 << 3,
 	wait3 = 1 << 4,
 	waitShort = 1 << 5,
-	changeY = 1 << 6
+	changeY = 1 << 6,
+
+	// the names that wizardMessages reads
+	dirChange = rotate,
+	moveCloser = changeTile,
+	timer20fpsBattery = wait5,
+	timer30fpsBattery = none,
+	quick = waitShort,
+	horizontal = changeY,
+	// closed by the bubble's button only
+	clickButton = none,
+	wizardOK = none
 }

@@ -9,5 +9,6 @@ public enum playerState
 	trip = 4,
 	portal = 5,
 	read = 6,
-	dead = 7
+	dead = 7,
+	stand = none
 }

@@ -17,5 +17,10 @@ public enum settingsType
 	fingerSensitivity = 1 << 11,
 	noOrtho = 1 << 12,
 	fingerTap = 1 << 13,
-	screenOrientation = 1 << 14
+	screenOrientation = 1 << 14,
+
+	// the names that sound, save and tile read: the bit set means the sound or analytics is on
+	mute = sound,
+	disableAnalytics = analytics,
+	disableOrthoButClose = noOrtho
 }

@@ -543,9 +543,9 @@ public class settingsMenu {
 				}
 				float d = Input.mousePosition.x-startPos.x;
 				startPos = Input.mousePosition;
-				Vector3 pos = itemsList.transform.localPosition;
-				pos.x += d/Screen.width;
-				itemsList.transform.localPosition = pos;
+				Vector3 listPos = itemsList.transform.localPosition;
+				listPos.x += d/Screen.width;
+				itemsList.transform.localPosition = listPos;
 
 				d /= Screen.width;
 				if ((menuBarVel < 0 && d > 0) || (menuBarVel > 0 && d < 0) || d == 0) {

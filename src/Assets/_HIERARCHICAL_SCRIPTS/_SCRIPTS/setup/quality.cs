@@ -8,7 +8,7 @@ public class quality{
 	public static void setup(){
 		QualitySettings.antiAliasing = 0;
 		quality.lowQuality = false;
-		if((saveData.data.settings.getSettingsType() & SaveDataController.SettingsType.LowQualityGraphics) > 0)
+		if((saveData.data.settings.getSettingsType() & settingsType.lowQuality) > 0)
 		{
 			quality.lowQuality = true;
 		}

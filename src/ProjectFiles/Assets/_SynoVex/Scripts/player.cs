@@ -319,7 +319,7 @@ public class player
 		
 		Vector3 _localCamRot = new Vector3(35, 150, 0);
 		Vector3 _localCamPos = camera.origLocalPos;
-		if(((int)saveData.data.settings.getSettingsType() & (int)settingBits.oneArm) > 0)
+		if(((int)saveData.data.settings.getSettingsType() & (int)settingsType.noOrtho) > 0)
 		{
 			_localCamRot = new Vector3(50, 180, 0);
 			
@@ -1717,7 +1717,7 @@ public class player
 
 		Vector3 _pos2 = controller.trans.position;
 		
-		if(((int)saveData.data.settings.getSettingsType() & (int)settingBits.oneArm) > 0)
+		if(((int)saveData.data.settings.getSettingsType() & (int)settingsType.noOrtho) > 0)
 		{
 			_pos2.x = 0;
 		}
