@@ -44,21 +44,18 @@ namespace UnityEngine
 				double m00 = 1 - s * (qy * qy + qz * qz), m01 = s * (qx * qy - qw * qz), m02 = s * (qx * qz + qw * qy);
 				double m10 = s * (qx * qy + qw * qz), m11 = 1 - s * (qx * qx + qz * qz), m12 = s * (qy * qz - qw * qx);
 				double m22 = 1 - s * (qx * qx + qy * qy);
-				double sinX = -m12;
-				double ax, ay, az;
-				if (sinX > 0.999999)
+				double cosX = Math.Sqrt(m02 * m02 + m22 * m22);
+				double ax = Math.Atan2(-m12, cosX), ay, az;
+				if (cosX > 1e-6)
 				{
-					ax = Math.PI / 2; az = 0; ay = Math.Atan2(m01, m00);
-				}
-				else if (sinX < -0.999999)
-				{
-					ax = -Math.PI / 2; az = 0; ay = Math.Atan2(-m01, m00);
+					ay = Math.Atan2(m02, m22);
+					az = Math.Atan2(m10, m11);
 				}
 				else
 				{
-					ax = Math.Asin(sinX);
-					ay = Math.Atan2(m02, m22);
-					az = Math.Atan2(m10, m11);
+					// Looking straight up or down: only y - z (or y + z) is defined; z is taken as 0.
+					az = 0;
+					ay = m12 < 0 ? Math.Atan2(m01, m00) : Math.Atan2(-m01, m00);
 				}
 				return new Vector3(Wrap360(ax), Wrap360(ay), Wrap360(az));
 			}
@@ -70,7 +67,7 @@ namespace UnityEngine
 			double d = rad * (180.0 / Math.PI) % 360.0;
 			if (d < 0) d += 360.0;
 			float f = (float)d;
-			if (f >= 360f || f < 0f) f = 0f;
+			if (!(f > 0f && f < 360f)) f = 0f;
 			return f;
 		}
 

@@ -1,0 +1,39 @@
+// Stand-in for the Unity 4 engine (UnityEngine): AudioClip, AudioSource, AudioListener. Nothing is heard:
+// a played clip counts as playing for its nominal length (Engine.clipLengths, 1 s by default) unless it loops.
+namespace UnityEngine
+{
+	public sealed class AudioClip : Object
+	{
+		internal AudioClip() { }
+
+		public float length { get { return Engine.ClipLength(name); } }
+	}
+
+	public sealed class AudioSource : Behaviour
+	{
+		bool playing;
+		double started;
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+
+		// Audio runs on real time: it does not stop when timeScale is 0.
+		public bool isPlaying { get { return playing && clip != null && (loop || Time.real - started < clip.length); } }
+
+		public void Play()
+		{
+			playing = true;
+			started = Time.real;
+		}
+
+		public void Stop() { playing = false; }
+	}
+
+	public sealed class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1f;
+	}
+}
