@@ -14,16 +14,12 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
 		public int layer { get; set; }
-		public float length { get; internal set; }
+		public float length { get { return Engine.ClipLength(name); } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 
 		public void AddMixingTransform(Transform mix) { mixingTransforms.Add(mix); }
 
-		internal AnimationState Copy()
-		{
-			AnimationState s = (AnimationState)MemberwiseClone();
-			return s;
-		}
+		internal AnimationState Copy() { return (AnimationState)MemberwiseClone(); }
 	}
 
 	public sealed class Animation : Behaviour
@@ -38,7 +34,7 @@ namespace UnityEngine
 			get
 			{
 				AnimationState s;
-				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name, length = Engine.ClipLength(name) };
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name };
 				return s;
 			}
 		}

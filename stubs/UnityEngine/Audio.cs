@@ -13,8 +13,10 @@ namespace UnityEngine
 	{
 		bool playing;
 		double started;
+		AudioClip playingClip;
 
-		public AudioClip clip { get; set; }
+		// Another clip stops the one playing.
+		public AudioClip clip { get { return playingClip; } set { if (!ReferenceEquals(value, playingClip)) playing = false; playingClip = value; } }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
@@ -25,7 +27,7 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			playing = true;
+			playing = clip != null;
 			started = Time.real;
 		}
 

@@ -16,8 +16,6 @@ namespace UnityEngine
 			set { if (materials.Length == 0) materials = new Material[1]; materials[0] = value; }
 		}
 
-		public Material[] sharedMaterials { get { return (Material[])materials.Clone(); } set { materials = (Material[])value.Clone(); } }
-
 		// A renderer the scene would have held has a material.
 		internal override void MakeBlank() { sharedMaterial = new Material((Shader)null) { name = gameObject.name }; }
 	}

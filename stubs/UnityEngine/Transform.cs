@@ -45,7 +45,7 @@ namespace UnityEngine
 			set
 			{
 				Quaternion r = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
-				if (Mathf.Abs(Quaternion.Dot(r, localRot)) < 0.9999999f) localRotation = r;
+				if (!Same(r, localRot)) localRotation = r;
 			}
 		}
 
@@ -84,9 +84,6 @@ namespace UnityEngine
 			return new Vector3(Div(d.x, localScl.x), Div(d.y, localScl.y), Div(d.z, localScl.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
 		// As Unity's `parent =`: the world position, rotation and scale are kept.
 		public Transform parent
 		{
@@ -96,10 +93,11 @@ namespace UnityEngine
 				if (ReferenceEquals(value, parentT)) return;
 				Vector3 p = position;
 				Quaternion r = rotation;
+				Quaternion pr = parentT == null ? Quaternion.identity : parentT.rotation;
 				Vector3 s = lossyScale;
 				SetParentRaw(value);
 				position = p;
-				rotation = r;
+				if (!Same(pr, parentT == null ? Quaternion.identity : parentT.rotation)) rotation = r;
 				if (parentT != null)
 				{
 					Vector3 ps = parentT.lossyScale;
@@ -149,6 +147,7 @@ namespace UnityEngine
 			hasHint = t.hasHint;
 		}
 
+		static bool Same(Quaternion a, Quaternion b) { return a.x == b.x && a.y == b.y && a.z == b.z && a.w == b.w; }
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 		static float Wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
 	}
