@@ -24,6 +24,7 @@ public static class program{
 		}
 		bool temporary=save==null;
 		if(temporary) save=Directory.CreateTempSubdirectory("questkeeper-").FullName;
+		save=Path.GetFullPath(save);
 		try{
 			Debug.logHandler=Console.Error.WriteLine;
 			scene.build(save,www);
@@ -33,7 +34,7 @@ public static class program{
 				line=line.Trim();
 				if(line=="" || line.StartsWith("#")) continue;
 				Console.WriteLine("> "+line);
-				if(!commands.run(line)) Console.WriteLine("? commands: wait <seconds>, swipe up|down|left|right, tap <object name>, key <key name>");
+				if(!commands.run(line)) Console.WriteLine("? not done; commands: wait <seconds>, swipe up|down|left|right, tap <on-screen object name>, key <key name>");
 				string shown=commands.screen();
 				if(shown!="") Console.WriteLine(shown);
 				if(Application.quitRequested) break;

@@ -14,6 +14,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
 		internal static bool steppingCoroutines;
+		internal static readonly HashSet<string> namesUsed = new HashSet<string>();
 
 		// Exceptions thrown by the scripts' messages and coroutines: logged and kept, the frame goes on (as in Unity).
 		public static readonly List<Exception> errors = new List<Exception>();
@@ -32,6 +33,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects.ToArray()) g.DestroyNow();
 			objects.Clear();
+			namesUsed.Clear();
 			behaviours.Clear();
 			animations.Clear();
 			coroutines.Clear();

@@ -13,7 +13,7 @@ namespace UnityEngine
 		string objectName = "";
 		internal bool destroyed;
 
-		public virtual string name { get { return objectName; } set { objectName = value; } }
+		public virtual string name { get { return objectName; } set { objectName = value; if (this is GameObject) Engine.namesUsed.Add(value); } }
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public static bool operator ==(Object a, Object b)
