@@ -78,6 +78,7 @@ public static class scene{
 		Application.persistentDataPath=saveFolder;
 		Application.quitRequested=false;
 		WWW.root=wwwFolder;
+		Engine.clipLengths["unlock"]=2.5f;	// deathChest_01's unlock clip: death.cs shows the prize past 1.95 s, before 95 % of it
 
 		// prefabs are not in the scene: they wait under an inactive object, so Find does not see them;
 		// Instantiate makes active root copies
@@ -162,7 +163,8 @@ public static class scene{
 		return new GameObject(name).AddComponent<T>();
 	}
 
-	// public fields as the scene's inspector would set them: prefabs by field name, blank assets, one blank clip a list
+	// public fields as the scene's inspector would set them: prefabs by field name, blank assets, two blank clips a list
+	// (creep.cs plays spider_bites[0] for the last bite and one of [1..] for the others)
 	static T fill<T>(T c,Dictionary<string,GameObject> prefabs) where T:Component{
 		foreach(FieldInfo f in typeof(T).GetFields(BindingFlags.Public|BindingFlags.Instance)){
 			if(f.FieldType==typeof(GameObject)){
@@ -170,8 +172,8 @@ public static class scene{
 			}else if(typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)){
 				f.SetValue(c,Resources.Load(f.Name,f.FieldType));
 			}else if(f.FieldType.IsArray && typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType.GetElementType())){
-				Array a=Array.CreateInstance(f.FieldType.GetElementType(),1);
-				a.SetValue(Resources.Load(f.Name,f.FieldType.GetElementType()),0);
+				Array a=Array.CreateInstance(f.FieldType.GetElementType(),2);
+				for(int i=0;i<a.Length;i++) a.SetValue(Resources.Load(f.Name,f.FieldType.GetElementType()),i);
 				f.SetValue(c,a);
 			}
 		}

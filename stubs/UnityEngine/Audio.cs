@@ -32,6 +32,9 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = false; }
+
+		// The scene's source holds its clip: a blank one named after its object.
+		internal override void MakeBlank() { playingClip = new AudioClip { name = gameObject.name }; }
 	}
 
 	public sealed class AudioListener : Behaviour

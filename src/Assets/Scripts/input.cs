@@ -21,10 +21,16 @@ public class input
 	public static Vector3 getInput(){
 		Vector3 _input = currentInput;
 		currentInput = Vector3.zero;
+		if(inputLocked){
+			_input = Vector3.zero;
+		}
 		return _input;
 	}
 	
 	public static void updateOld(){
+		if(inputLocked){
+			currentInput = Vector3.zero;	//what the finger gave before play (re)started is dropped
+		}
 		if(Input.GetKeyDown(KeyCode.LeftArrow)){
 			currentInput = new Vector3(-1, 0, 0);
 		}else if(Input.GetKeyDown(KeyCode.RightArrow)){
@@ -39,7 +45,7 @@ public class input
 		
 		if(!Input.GetMouseButton(0)){
 			//a tap that never became a swipe moves forward
-			if(fingerDown && !swiped && (settings & settingsType.fingerTap) > 0){
+			if(fingerDown && !swiped && !inputLocked && (settings & settingsType.fingerTap) > 0){
 				currentInput = new Vector3(0, 0, 1);
 			}
 			fingerDown = false;

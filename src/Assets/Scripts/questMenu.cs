@@ -903,7 +903,7 @@ public class questMenu
 				
 				int price = 10000;
 				
-				int inx = itemMenu.getItemInxByX();
+				int inx = getItemInx();
 				
 				
 				price = questArr[inx].cost.getVal();

@@ -17,7 +17,7 @@ public enum messageCloseType
 	timer30fpsBattery = none,
 	quick = waitShort,
 	horizontal = changeY,
-	// closed by the bubble's button only
-	clickButton = none,
+	// closed by the bubble's button, or once the player leaves the tile
+	clickButton = changeTile,
 	wizardOK = none
 }

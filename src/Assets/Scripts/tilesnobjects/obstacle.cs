@@ -36,7 +36,7 @@ public enum obstacle
 
 	// the same cells under the names that tile, animatedObstacle, player and creep use
 	wall = block,
-	stay = pit | water | lava,
+	stay = pit | water,
 	hole = pit,
 	pit_corner_right = none,
 	spikes = spike,
