@@ -134,8 +134,8 @@ public class coreJobsTests{
 	public void progressComesBackAfterAReload(){
 		string folder=game.startAfterTutorial();
 		saveData.data.giveMoney(100);
-		saveData.data.unlockWand(wandType.spider_detect);
-		saveData.data.setWand(wandType.spider_detect);
+		saveData.data.unlockWand(wandType.wand_beacon);
+		saveData.data.setWand(wandType.wand_beacon);
 		saveData.data.unlockCollectable(collectableType.blade);
 		saveData.data.setSettings(settingsType.music);
 		saveData.data.setSettings(settingsType.fingerTap);
@@ -148,8 +148,8 @@ public class coreJobsTests{
 		foreach(string f in Directory.GetFiles(folder)) File.Copy(f, Path.Combine(copy, Path.GetFileName(f)));
 		game.start(copy);
 		Assert.Equal(125, saveData.data.getMoney());
-		Assert.Equal(wandType.wand_torch|wandType.spider_detect, saveData.data.unlockedWands.getWandType());
-		Assert.Equal(wandType.spider_detect, saveData.data.wand.getWandType());
+		Assert.Equal(wandType.wand_torch|wandType.wand_beacon, saveData.data.unlockedWands.getWandType());
+		Assert.Equal(wandType.wand_beacon, saveData.data.wand.getWandType());
 		Assert.Equal(collectableType.blade, saveData.data.unlockedCollectables.getCollectableType());
 		Assert.Equal(settingsType.sound|settingsType.analytics|settingsType.fingerTap, saveData.data.settings.getSettingsType());
 		Assert.Equal(Screen.width*0.05f, settingsMenu.swipeSensitivity());

@@ -1,34 +1,50 @@
 using System;
-using System.IO;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
+// Hazards (J4), spiders (J5), skeleton archers (J6), hearts (J7) and the joined names they rest on: a quest is chosen
+// with the game's quest menu, a hazard is found on the generated tiles and the player is stood on its cell.
 public class hazardJobsTests{
 
-	static StringBuilder sb = new StringBuilder();
-
-	static void quest(int q){
+	// after the tutorial, the quest unlocked and chosen as the quest menu does
+	static void quest(questType t){
 		game.startAfterTutorial();
-		saveData.data.unlockQuest(questMenu.questArr[q].t);
-		questMenu.setQuest(q);
-		creeps.lastSpawnTime = 0; creep.lastBiteTime = 0;
+		saveData.data.unlockQuest(t);
+		questMenu.setQuest(questMenu.questArr.FindIndex(q => q.t == t));
+		creeps.lastSpawnTime = 0;	// statics holding an earlier scene's Time.time: one app never sees time go back
+		creep.lastBiteTime = 0;
 		Engine.Run(0.5f);
 	}
 
-	// walks down tile by tile until a tile holds an animated obstacle of that type
-	static animatedObstacle find(animatedObstacleType t, int maxTile){
-		for(int z = -1; z >= -maxTile; z--){
+	// walks the player down a tile at a time until the tile underfoot holds an animated obstacle of that type
+	static animatedObstacle find(animatedObstacleType t){
+		for(int z = -1; z >= -12; z--){
 			player.controller.trans.position = new Vector3(-0.05f, 0, z - 0.05f);
 			Engine.Run(0.3f);
 			foreach(tile tl in tiles.tileList){
-				if(tl.groundInx != z) continue;
-				for(int k = 0; k < tl.animatedObstacleCount; k++){
+				for(int k = 0; tl.groundInx == z && k < tl.animatedObstacleCount; k++){
 					if(tl.animatedObstacles[k].type == t) return tl.animatedObstacles[k];
 				}
 			}
 		}
-		return null;
+		throw new Exception("no " + t + " on the first 12 tiles");
+	}
+
+	// the cell of the tile nearest (i,j) whose flags are exactly these
+	static int[] cell(tile tl, int i, int j, obstacle o){
+		int[] best = null;
+		for(int a = 0; a < 10; a++) for(int b = 0; b < 10; b++){
+			if(tl.obstacleGrid[a][b] == o && (best == null || Mathf.Abs(a - i) + Mathf.Abs(b - j) < Mathf.Abs(best[0] - i) + Mathf.Abs(best[1] - j))) best = new int[]{a, b};
+		}
+		return best;
+	}
+
+	// the walkable cell of row i nearest its middle
+	static int rowJ(tile tl, int i){
+		for(int d = 0; d < 10; d++) for(int j = 5 - d; j <= 5 + d; j += Mathf.Max(1, 2 * d)){
+			if(j >= 0 && j < 10 && (tl.obstacleGrid[i][j] & (obstacle.stay | obstacle.wall)) == 0) return j;
+		}
+		return -1;
 	}
 
 	static void stand(tile tl, int i, int j){
@@ -36,185 +52,217 @@ public class hazardJobsTests{
 		player.state = playerState.run;
 	}
 
-	static void watch(string name, float secs, animatedObstacle a){
-		sb.AppendLine("--- " + name + " hp " + hearts.playerHP.getVal() + " at tile " + player.getMyTile());
-		float hp = hearts.playerHP.getVal();
-		playerState st = player.state;
-		for(float t = 0; t < secs; t += 0.05f){
-			Engine.Run(0.05f);
-			if(hearts.playerHP.getVal() != hp || player.state != st){
-				hp = hearts.playerHP.getVal(); st = player.state;
-				sb.AppendLine(string.Format("  t={0:F2} hp={1} state={2} death={3} aState={4} cell={5} I,J={6},{7}", t, hp, st, player.deathType, a == null ? "" : a.state.ToString(), player.currentTile == null ? "" : player.currentTile.obstacleGrid[player.currentI][player.currentJ].ToString(), player.currentI, player.currentJ));
+	static bool until(float seconds, Func<bool> done){
+		for(float t = 0; t < seconds && !done(); t += 0.05f) Engine.Run(0.05f);
+		return done();
+	}
+
+	// the hazard of that kind stood on: the cell that its animation flags, or the path cell nearest to it
+	static tile place(string kind){
+		if(kind == "spider"){
+			for(int z = -1; z >= -6; z--){
+				player.controller.trans.position = new Vector3(-0.05f, 0, z - 0.05f);
+				Engine.Run(0.3f);
+				foreach(tile tl in tiles.tileList){
+					if(tl.groundInx == z && (tl.activeObstacles & tileObstacles.spiders) > 0 && tl.holes.Count > 0){
+						int[] c = cell(tl, 0, 0, obstacle.path);
+						stand(tl, c[0], c[1]);
+						return tl;
+					}
+				}
 			}
 		}
-		sb.AppendLine("  end state " + player.state + " death " + player.deathType + " speed " + player.travelSpeed + " msg " + wizardMessages.currentMessage.currentType + " errors " + Engine.errors.Count);
-		foreach(var e in Engine.errors) sb.AppendLine("  ERR " + e);
-	}
-
-	static void run(string name, int q, animatedObstacleType t, int maxTile, int di, int dj, float secs, Action item){
-		quest(q);
-		if(item != null) item();
-		animatedObstacle a = find(t, maxTile);
-		if(a == null){ sb.AppendLine("--- " + name + ": none found"); return; }
-		stand(a.parent, a.i + di, a.j + dj);
-		watch(name + " " + a.type + "@" + a.parent.groundInx + ":" + a.i + "," + a.j, secs, a);
-	}
-
-	static int pathJ(tile tl, int i){
-		for(int j = 0; j < 10; j++) if((tl.obstacleGrid[i][j] & obstacle.path) > 0 && (tl.obstacleGrid[i][j] & obstacle.stay) == 0) return j;
-		return -1;
-	}
-
-	static void runRow(string name, int q, animatedObstacleType t, int maxTile, float secs, Action item){
-		quest(q);
-		if(item != null) item();
-		animatedObstacle a = find(t, maxTile);
-		if(a == null){ sb.AppendLine("--- " + name + ": none found"); return; }
-		int j = pathJ(a.parent, a.i);
-		stand(a.parent, a.i, j);
-		watch(name + " " + a.type + "@" + a.parent.groundInx + ":" + a.i + "," + j, secs, a);
-	}
-
-	static void two(){ saveData.data.unlockCollectable(collectableType.sage | collectableType.axe); hearts.reset(); }
-
-	static void dump(tile tl){
-		sb.AppendLine(" tile " + tl.groundInx);
-		for(int i = 0; i < 10; i++){
-			StringBuilder r = new StringBuilder("  ");
-			for(int j = 0; j < 10; j++){
-				obstacle o = tl.obstacleGrid[i][j];
-				string c = ".";
-				if((o & obstacle.block) > 0) c = "#";
-				else if((o & obstacle.pit) > 0) c = ((o & obstacle.lava) > 0) ? "L" : "_";
-				else if((o & obstacle.lava) > 0) c = "l";
-				else if((o & obstacle.water) > 0) c = "w";
-				else if(o == obstacle.none) c = "0";
-				r.Append(c);
-			}
-			sb.AppendLine(r.ToString());
-		}
-	}
-
-	static bool cell(tile tl, obstacle has, obstacle not, out int ci, out int cj){
-		for(int i = 1; i < 9; i++) for(int j = 1; j < 9; j++){
-			obstacle o = tl.obstacleGrid[i][j];
-			if((o & has) == has && (o & not) == 0){ ci = i; cj = j; return true; }
-		}
-		ci = cj = -1; return false;
-	}
-
-	static void runCell(string name, int q, animatedObstacleType t, int maxTile, obstacle has, obstacle not, float secs, Action item){
-		quest(q);
-		if(item != null) item();
-		animatedObstacle a = find(t, maxTile);
-		if(a == null){ sb.AppendLine("--- " + name + ": none found"); return; }
-		int i, j;
-		if(!cell(a.parent, has, not, out i, out j)){ sb.AppendLine("--- " + name + ": no cell"); return; }
-		stand(a.parent, i, j);
-		watch(name + " @" + a.parent.groundInx + ":" + i + "," + j + " " + a.parent.obstacleGrid[i][j], secs, a);
-	}
-
-	static animatedObstacle on(tile tl, animatedObstacleType t){
-		for(int k = 0; k < tl.animatedObstacleCount; k++) if(tl.animatedObstacles[k].type == t) return tl.animatedObstacles[k];
-		return null;
-	}
-
-	static void gate(string name, Action item, bool press){
-		quest(7);
-		if(item != null) item();
-		animatedObstacle g = find(animatedObstacleType.gate, 14);
-		animatedObstacle b = on(g.parent, animatedObstacleType.gate_button);
-		sb.AppendLine("--- " + name + " gate@" + g.parent.groundInx + ":" + g.i + " button " + b.i + "," + b.j + " gstate " + g.state);
-		if(press){
-			stand(g.parent, b.i, b.j);
-			Engine.Run(0.3f);
-			sb.AppendLine("  after button: gate " + g.state + " button " + b.state + " row " + g.parent.obstacleGrid[g.i][5]);
-		}
-		int j = -1;
-		for(int q = 0; q < 10; q++) if((g.parent.obstacleGrid[g.i][q] & obstacle.pit) == 0) j = q;
-		stand(g.parent, g.i, j);
-		watch(name + " on row " + g.i + "," + j + " " + g.parent.obstacleGrid[g.i][j], 7, g);
-	}
-
-	static void web(string name, Action item){
-		quest(4);
-		if(item != null) item();
-		animatedObstacle w = find(animatedObstacleType.web, 10);
-		tile tl = w.parent;
-		string dir = "";
-		if(w.j < 9 && (tl.obstacleGrid[w.i][w.j+1] & (obstacle.block|obstacle.pit)) == 0) dir = "left";
-		else if(w.j > 0 && (tl.obstacleGrid[w.i][w.j-1] & (obstacle.block|obstacle.pit)) == 0) dir = "right";
-		else if(w.i < 9 && (tl.obstacleGrid[w.i+1][w.j] & (obstacle.block|obstacle.pit)) == 0) dir = "up";
-		else dir = "down";
-		stand(tl, w.i, w.j);
-		player.state = playerState.none;
-		commands.swipe(dir);
-		float max = 0;
-		for(int f = 0; f < 20; f++){ Engine.Frame(); if(player.currentTile == tl && player.currentI == w.i && player.currentJ == w.j) max = Mathf.Max(max, player.travelSpeed); }
-		sb.AppendLine("--- " + name + " web@" + tl.groundInx + ":" + w.i + "," + w.j + " swipe " + dir + " max speed on web " + max + " state " + player.state + " errors " + Engine.errors.Count);
-	}
-
-	static tile spiderTile(int maxTile){
-		for(int z = -1; z >= -maxTile; z--){
-			player.controller.trans.position = new Vector3(-0.05f, 0, z - 0.05f);
-			Engine.Run(0.3f);
-			foreach(tile tl in tiles.tileList) if(tl.groundInx == z && (tl.activeObstacles & tileObstacles.spiders) > 0 && tl.holes.Count > 0) return tl;
-		}
-		return null;
-	}
-
-	static void spider(string name, Action item){
-		quest(4);
-		if(item != null) item();
-		tile tl = spiderTile(10);
-		int i, j;
-		cell(tl, obstacle.path, obstacle.pit | obstacle.block | obstacle.web, out i, out j);
-		stand(tl, i, j);
-		watch(name + " @" + tl.groundInx + ":" + i + "," + j + " holes " + tl.holes.Count, 1, null);
-		for(int k = 0; k < 30; k++){
-			Engine.Run(0.5f);
-			float best = 99; creepState bs = creepState.disabled; int chase = 0;
-			foreach(creep c in creeps.creepList){ if(c.state == creepState.chase) chase++; Vector3 d = c.currentPosition - player.currentPosition; d.y = 0; if(c.state != creepState.disabled && d.magnitude < best){ best = d.magnitude; bs = c.state; } }
-			sb.AppendLine("  t+" + (k*0.5f+1) + " hp " + hearts.playerHP.getVal() + " state " + player.state + " closest " + best + " " + bs + " chasing " + chase + " pos " + player.currentPosition);
-		}
-		int n = 0; foreach(creep c in creeps.creepList) if(c.state != creepState.disabled) n++;
-		sb.AppendLine("  creeps not disabled " + n + " speed " + bonuses.getSpiderSpeed());
-	}
-
-	static void archer(string name, Action item){
-		quest(8);
-		if(item != null) item();
-		animatedObstacle a = find(animatedObstacleType.skeleton, 10);
-		tile tl = a.parent;
-		int bi = -1, bj = -1;
-		for(int i = 0; i < 10; i++) for(int j = 0; j < 10; j++){
-			obstacle o = tl.obstacleGrid[i][j];
-			if((o & obstacle.path) > 0 && (o & (obstacle.pit | obstacle.block)) == 0 && Mathf.Abs(i - a.i) + Mathf.Abs(j - a.j) >= 2 && (bi < 0 || Mathf.Abs(i - a.i) + Mathf.Abs(j - a.j) < Mathf.Abs(bi - a.i) + Mathf.Abs(bj - a.j))){ bi = i; bj = j; }
-		}
-		stand(tl, bi, bj);
-		watch(name + " skel@" + tl.groundInx + ":" + a.i + "," + a.j + " player " + bi + "," + bj, 12, a);
+		animatedObstacle a = find((animatedObstacleType)Enum.Parse(typeof(animatedObstacleType), kind));
+		int[] p = new int[]{a.i, a.j};
+		if(kind == "sword" || kind == "laserStatue") p[1] = rowJ(a.parent, a.i);
+		else if(kind == "skeleton") p = cell(a.parent, a.i + 2, a.j, obstacle.path);
+		else if(kind == "turbine") p[1] += 1;
+		else if(kind == "block_fire" && a.swingInx == 0) p[1] -= 1;
+		else if(kind == "block_fire") p[0] -= 1;
+		stand(a.parent, p[0], p[1]);
+		return a.parent;
 	}
 
 	[Fact]
-	public void explore9(){
+	public void spikesThatRiseHurtThePlayerOnTheirCell(){
+		quest(questType.scroll_endless);
+		animatedObstacle s = find(animatedObstacleType.spike);
+		stand(s.parent, s.i, s.j);
+		Assert.True(until(3, () => s.state == animatedObstacleState.spikeUp));
+		Assert.Equal(obstacle.spikes, s.parent.obstacleGrid[s.i][s.j]);
+		Assert.True(until(0.2f, () => player.state == playerState.dead));
+		Assert.Equal(0, hearts.playerHP.getVal());
+		Assert.Equal(messageType.dead_spikes, player.deathType);
+		Assert.Contains("_GUI_questInfo_text: <color=#ff4646>", game.play("wait 1"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void spidersClimbOutOfTheirHolesAndBiteThePlayerToDeath(){
+		quest(questType.scroll_fang);
+		place("spider");
+		Assert.True(until(4, () => creeps.creepList.Exists(c => c.state == creepState.chase)));
+		Assert.True(until(8, () => player.state == playerState.dead));
+		Assert.Equal(messageType.dead_spider, player.deathType);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void aSkeletonArcherShootsThePlayerThatComesNear(){
+		quest(questType.scroll_bow);
+		place("skeleton");
+		Assert.True(until(6, () => arrows.arrowList.Exists(a => a.active)));
+		Assert.True(until(2, () => player.state == playerState.dead));
+		Assert.Equal(messageType.dead_skeleton, player.deathType);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void collectablesGiveHalfHeartsThatAHazardTakesAndARestartRefills(){
 		string folder = game.start();
 		saveData.data.seeTutorial();
 		saveData.data.unlockCollectable(collectableType.sage);
 		game.start(folder);
-		sb.AppendLine("1 coll: hp " + hearts.playerHP.getVal() + " screen " + commands.screen().Replace("\n", " | "));
+		Assert.Contains("_GUI_heartsVal: –<color=#373737>—</color>", commands.screen());
+		Assert.Equal(1, hearts.playerHP.getVal());
 		saveData.data.unlockCollectable(collectableType.axe);
 		game.start(folder);
-		sb.AppendLine("2 coll: hp " + hearts.playerHP.getVal() + " screen " + commands.screen().Replace("\n", " | "));
-		animatedObstacle s = find(animatedObstacleType.spike, 6);
+		Assert.Equal(2, hearts.playerHP.getVal());
+		animatedObstacle s = find(animatedObstacleType.spike);
 		stand(s.parent, s.i, s.j);
-		for(int k = 0; k < 40 && player.state != playerState.dead; k++){ Engine.Run(0.1f); sb.AppendLine("  hp " + hearts.playerHP.getVal() + " " + player.state + " " + hearts.heartTxt.guiText.text); }
-		for(int k = 0; k < 8; k++){ sb.AppendLine(" death " + death.state + " : " + game.play("wait 1").Replace("\n", " | ")); }
-		sb.AppendLine(" tap: " + game.play("tap _GUI_items_button1", "wait 3").Replace("\n", " | "));
-		sb.AppendLine(" after: hp " + hearts.playerHP.getVal() + " state " + _setup.state + " tile " + player.getMyTile());
-		foreach(var e in Engine.errors) sb.AppendLine("  ERR " + e);
+		Assert.True(until(3, () => hearts.playerHP.getVal() < 2));
+		Assert.Equal(1, hearts.playerHP.getVal());
+		Assert.Equal(playerState.run, player.state);
+		Assert.True(until(6, () => player.state == playerState.dead));
+		Assert.Contains("Restart!", game.play("wait 3"));
+		game.play("tap _GUI_items_button1", "wait 3");
+		Assert.Equal(gameState.play, _setup.state);
+		Assert.Equal(2, hearts.playerHP.getVal());
+		Assert.Empty(Engine.errors);
+	}
+
+	// each armour halves its hazard's hit (the bonuses check for that armour), and the second hit kills with the
+	// hazard's own death message
+	[Theory]
+	[InlineData(questType.scroll_blade, "saw", armorType.armor_chainmail, "sawProtection", messageType.dead_saw)]
+	[InlineData(questType.scroll_axe, "sword", armorType.armor_plated, "axeProtection", messageType.dead_sword)]
+	[InlineData(questType.scroll_axe, "turbine", armorType.armor_obsidian, "bladeProtection", messageType.dead_turbine)]
+	[InlineData(questType.scroll_stone, "block_fire", armorType.armor_hood, "fireProtection", messageType.dead_fire)]
+	[InlineData(questType.scroll_stone, "spitter", armorType.armor_hood, "fireProtection", messageType.dead_fire)]
+	[InlineData(questType.scroll_sphere, "laserStatue", armorType.armor_tinfoil, "laserProtection", messageType.dead_laser)]
+	[InlineData(questType.scroll_bow, "skeleton", armorType.armor_bone, "arrowProtection", messageType.dead_skeleton)]
+	[InlineData(questType.scroll_fang, "spider", armorType.armor_cape, "spiderProtection", messageType.dead_spider)]
+	public void anArmourHalvesItsHazardWhichThenKillsWithItsMessage(questType q, string kind, armorType armour, string check, messageType death){
+		quest(q);
+		saveData.data.setArmor(armour);
+		Assert.True((bool)typeof(bonuses).GetMethod(check).Invoke(null, null));
+		place(kind);
+		Assert.True(until(10, () => hearts.playerHP.getVal() < 1));
+		Assert.Equal(0.5f, hearts.playerHP.getVal());
+		Assert.True(until(10, () => player.state == playerState.dead));
+		Assert.Equal(death, player.deathType);
+		Assert.Empty(Engine.errors);
+	}
+
+	// cells that drop the player (or, for spikes, stab), and the shoes that carry him over them
+	[Theory]
+	[InlineData(questType.scroll_stone, "lava", obstacle.pit | obstacle.lava, shoeType.none, messageType.dead_lava)]
+	[InlineData(questType.scroll_stone, "lava", obstacle.pit | obstacle.lava, shoeType.shoes_mukluk, messageType.none)]
+	[InlineData(questType.scroll_stone, "lava", obstacle.path | obstacle.lava, shoeType.none, messageType.none)]
+	[InlineData(questType.scroll_endless, "log", obstacle.pit | obstacle.water, shoeType.none, messageType.dead_drown)]
+	[InlineData(questType.scroll_endless, "log", obstacle.pit | obstacle.water, shoeType.shoes_hightops, messageType.none)]
+	[InlineData(questType.scroll_endless, "spike", obstacle.pit, shoeType.none, messageType.dead_fall)]
+	[InlineData(questType.scroll_endless, "spike", obstacle.none, shoeType.shoes_sabatons, messageType.none)]
+	public void aCellKillsAsItsFlagsSayUnlessTheShoesCounterIt(questType q, string kind, obstacle flags, shoeType shoes, messageType death){
+		quest(q);
+		saveData.data.setShoes(shoes);
+		animatedObstacle a = find((animatedObstacleType)Enum.Parse(typeof(animatedObstacleType), kind));
+		int[] c = flags == obstacle.none ? new int[]{a.i, a.j} : cell(a.parent, 5, 5, flags);
+		stand(a.parent, c[0], c[1]);
+		until(4, () => player.state == playerState.dead);
+		Assert.Equal(death, death == messageType.none ? messageType.none : player.deathType);
+		Assert.Equal(death == messageType.none ? playerState.run : playerState.dead, player.state);
+		Assert.Empty(Engine.errors);
+	}
+
+	// stepping on a button lowers the tile's gate for 5 s; it rises under the player unless heels or the staff hold it
+	[Theory]
+	[InlineData(shoeType.none, wandType.none, messageType.dead_gate)]
+	[InlineData(shoeType.shoes_heels, wandType.none, messageType.none)]
+	[InlineData(shoeType.none, wandType.wand_staff, messageType.none)]
+	public void aGateLoweredByItsButtonRisesUnderThePlayerUnlessHeld(shoeType shoes, wandType wand, messageType death){
+		quest(questType.scroll_mechanism);
+		saveData.data.setShoes(shoes);
+		saveData.data.setWand(wand);
+		animatedObstacle g = find(animatedObstacleType.gate);
+		animatedObstacle b = g.parent.animatedObstacles.Find(a => a.type == animatedObstacleType.button && a.parent == g.parent);
+		stand(g.parent, b.i, b.j);
+		Assert.True(until(0.5f, () => g.state == animatedObstacleState.gateDown));
+		Assert.Equal(obstacle.none, g.parent.obstacleGrid[g.i][rowJ(g.parent, g.i)] & obstacle.spearGate);
+		stand(g.parent, g.i, rowJ(g.parent, g.i));
+		until(7, () => player.state == playerState.dead);
+		Assert.Equal(death == messageType.none ? playerState.run : playerState.dead, player.state);
+		if(death != messageType.none) Assert.Equal(death, player.deathType);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Theory]
+	[InlineData(shoeType.none, 0.12f)]
+	[InlineData(shoeType.shoes_soles, 0.35f)]
+	public void aWebSlowsThePlayerUnlessHisSolesSlipThrough(shoeType shoes, float maxSpeed){
+		quest(questType.scroll_fang);
+		saveData.data.setShoes(shoes);
+		animatedObstacle w = find(animatedObstacleType.web);
+		player.controller.trans.position = w.parent.getTilePos(w.i, w.j);
+		game.play(w.j < 9 && (w.parent.obstacleGrid[w.i][w.j + 1] & (obstacle.wall | obstacle.stay)) == 0 ? "swipe left" : "swipe right");
+		float top = 0;
+		while(player.currentJ == w.j && Time.time < 20){
+			top = Mathf.Max(top, player.travelSpeed);
+			Engine.Frame();
+		}
+		Assert.InRange(top, maxSpeed - 0.1f, maxSpeed);
+		Assert.Empty(Engine.errors);
+	}
+
+	// a bubble stays while its close rule holds (4 s standing on the same cell) and goes when the rule breaks
+	[Theory]
+	[InlineData(messageCloseType.wait5, "wait 2")]
+	[InlineData(messageCloseType.rotate, "swipe left")]
+	[InlineData(messageCloseType.changeTile, "tile")]
+	[InlineData(messageCloseType.changeY, "row")]
+	public void aMessageClosesByTheCloseTypeItsCallerGave(messageCloseType close, string breakRule){
 		game.startAfterTutorial();
-		sb.AppendLine(" at " + player.currentI + "," + player.currentJ + " " + player.travelDir);
-		foreach(string d in new string[]{"left","right","up","down"}){ game.play("swipe " + d); sb.AppendLine(" swipe " + d + " dir " + player.travelDir + " state " + player.state + " msg " + wizardMessages.currentMessage.currentType + " " + wizardMessages.state); game.play("wait 1"); }
-		File.WriteAllText("/tmp/B/explore9.txt", sb.ToString());
+		wizardMessages.newMessage(messageType.can_revive, messageType.none, moodType.info, close, true, false);
+		game.play("wait 4");
+		Assert.Equal(messageState.show, wizardMessages.state);
+		Assert.Equal(messageType.can_revive, wizardMessages.currentMessage.currentType);
+		if(breakRule == "tile") player.controller.trans.position += new Vector3(0, 0, -1);
+		else if(breakRule == "row") player.controller.trans.position += new Vector3(0, 0, -0.1f);
+		else game.play(breakRule);
+		game.play("wait 0.5");
+		Assert.NotEqual(messageState.show, wizardMessages.state);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void zzMakeSave(){
+		System.IO.Directory.CreateDirectory("/tmp/B/save");
+		game.start("/tmp/B/save");
+		saveData.data.seeTutorial();
+		var sb = new System.Text.StringBuilder();
+		foreach(tile tl in tiles.tileList){ if(tl.groundInx != 0 && tl.groundInx != -1) continue; sb.AppendLine("tile " + tl.groundInx);
+			for(int a = 0; a < 10; a++){ for(int b = 0; b < 10; b++){ obstacle o = tl.obstacleGrid[a][b]; sb.Append((o & obstacle.wall) > 0 ? "#" : (o & obstacle.stay) > 0 ? "_" : (o & obstacle.button) > 0 ? "b" : (o & obstacle.spearGate) > 0 ? "g" : (o & obstacle.spikes) > 0 ? "^" : o == obstacle.none ? "0" : "."); } sb.AppendLine(); } }
+		System.IO.File.WriteAllText("/tmp/B/tile0.txt", sb.ToString());
+	}
+
+	[Fact]
+	public void zzDrive(){
+		game.startAfterTutorial();
+		var sb = new System.Text.StringBuilder();
+		foreach(string c in System.IO.File.ReadAllLines("/tmp/B/cmds.txt")){
+			game.play(c);
+			sb.AppendLine(c + " -> tile " + player.getMyTile() + " i,j " + player.currentI + "," + player.currentJ + " dir " + player.travelDir + " state " + player.state + " hp " + hearts.playerHP.getVal() + " msg " + wizardMessages.currentMessage.currentType);
+		}
+		System.IO.File.WriteAllText("/tmp/B/drive.txt", sb.ToString());
 	}
 }

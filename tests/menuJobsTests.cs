@@ -271,15 +271,3 @@ public class menuJobsTests{
 		Engine.Frame();
 	}
 }
-public class menuJobsScratch{
-	readonly Xunit.Abstractions.ITestOutputHelper o;
-	public menuJobsScratch(Xunit.Abstractions.ITestOutputHelper o){ this.o = o; }
-	[Fact]
-	public void dbg(){
-		string f = game.start("/tmp/art-C/s2");
-		foreach(string l in System.IO.File.ReadAllLines("/tmp/art-C/j12.txt")){
-			game.play(l);
-			o.WriteLine(l + " -> " + player.currentI + "," + player.currentJ + " t" + player.getMyTile() + " " + player.state + " q" + questMenu.state + "/" + questMenu.subState + " i" + itemMenu.state + " lock" + input.inputLocked + " plock" + player.purchaseLock + " dir" + player.travelDir + " pos" + player.controller.trans.position + " inlock" + player.inputLock + " fd" );
-		}
-	}
-}

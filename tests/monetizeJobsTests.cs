@@ -6,32 +6,50 @@ using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
-public class monetizeJobsTests{
+public class monetizeJobsTests : IDisposable{
 
-	// A start after the tutorial, the player on tile 0, as a new process would have it: every static of the game at
-	// its first value (the game's setups re-set only some, and a test before may have left a menu open or an ad load
-	// in flight, whose flag blocks loading), and WWW answered from this repository's stubs/www wherever the tests
-	// were built. The log is kept in lines.
-	static string start(List<string> lines){
-		foreach(Type t in typeof(_setup).Assembly.GetTypes()){
-			if(t.TypeInitializer!=null && !t.ContainsGenericParameters){t.TypeInitializer.Invoke(null,null);}
-		}
-		string folder=game.startAfterTutorial();
+	List<string> lines=new List<string>();
+	string folder;
+
+	// statics that a new process would have fresh and that the game's setup does not set again (an ad load left in
+	// flight by a test before keeps its flag, which blocks loading; a menu left open, or its last item and time), and
+	// the switches these tests turn
+	public monetizeJobsTests(){ reset(); }
+	public void Dispose(){
+		reset();
+		Debug.logHandler=null;
+		if(folder!=null){Directory.Delete(folder,true);}
+	}
+	static void reset(){
+		ads.interstitialReady=ads.loadingInterstitial=ads.interstitialVisible=ads.loadingInterstitialIE=adCompany.none;
+		ads.bannerReady=ads.loadingBanner=ads.bannerVisible=ads.loadingBannerIE=adCompany.none;
+		ads.lastInterstitialLoadTry=ads.lastBannerLoadTry=-100;
+		iaps.state=purchaseState.none;
+		iaps.purchaseInProgress=false;
+		itemMenu.state=itemMenu.subState=settingsMenu.state=settingsMenu.subState=questMenu.state=menuState.none;
+		itemMenu.lastMenuTime=0;
+		player.purchaseLock=false;
+		remoteUpdate.enableInterstitials=true;
+		remoteUpdate.mediation_chartboost_reward_prob=50;
+		GoogleIAB.testPurchasesSucceed=false;
+	}
+
+	// A start after the tutorial (game.startAfterTutorial, fresh statics for the second start too), the player on
+	// tile 0, WWW answered from this repository's stubs/www wherever the tests were built; the log is kept in lines.
+	void start(){
+		folder=game.start();
+		saveData.data.seeTutorial();
+		reset();
+		game.start(folder);
 		WWW.root=Path.GetFullPath(Path.Combine(here(),"..","stubs","www"));
 		Debug.logHandler=lines.Add;
-		return folder;
 	}
 
 	static string here([CallerFilePath] string file=""){
 		return Path.GetDirectoryName(file);
 	}
 
-	static void end(string folder){
-		Debug.logHandler=null;
-		Directory.Delete(folder,true);
-	}
-
-	static bool interstitialShown(List<string> lines){
+	bool interstitialShown(){
 		return lines.Exists(l=>l.Contains("interstitial shown") || l.Contains("shown: defaultVideoAndPictureZone"));
 	}
 
@@ -46,51 +64,40 @@ public class monetizeJobsTests{
 	[InlineData(false,false,45,false)]	// remoteUpdate.enableInterstitials off
 	[InlineData(false,true,5,false)]	// too soon after the start
 	public void restartShowsAnInterstitialWhenReadyAndAllowed(bool noAds,bool enabled,int wait,bool shown){
-		List<string> lines=new List<string>();
-		string folder=start(lines);
-		try{
-			remoteUpdate.enableInterstitials=enabled;
-			if(noAds){saveData.data.doDisableAds();}
-			game.play("wait "+wait);
-			player.state=playerState.trip;
-			Assert.Contains("Restart!",game.play("wait 2"));
-			game.play("tap _GUI_items_button1","wait 2");
-			Assert.Equal(shown,interstitialShown(lines));
-			Assert.Equal(gameState.play,_setup.state);
-			game.play("wait 8");
-			Assert.Equal(noAds?adCompany.none:adCompany.admob,ads.bannerVisible);
-			Assert.Empty(Engine.errors);
-		}finally{
-			remoteUpdate.enableInterstitials=true;
-			end(folder);
-		}
+		start();
+		remoteUpdate.enableInterstitials=enabled;
+		if(noAds){saveData.data.doDisableAds();}
+		game.play("wait "+wait);
+		player.touchSomethingBad(player.controller.trans.position,obstacle.spike);
+		Assert.Contains("Restart!",game.play("wait 2"));
+		game.play("tap _GUI_items_button1","wait 2");
+		Assert.True(shown==interstitialShown(),"ads="+ads.interstitialReady+"/"+ads.loadingInterstitial+"/"+ads.loadingInterstitialIE+"/"+ads.lastInterstitialLoadTry+"/"+ads.interstitialTime+" t="+Time.time+" st="+_setup.state+" log="+string.Join("|",lines));
+		Assert.Equal(gameState.play,_setup.state);
+		game.play("wait 8");
+		Assert.Equal(noAds?adCompany.none:adCompany.admob,ads.bannerVisible);
+		Assert.Empty(Engine.errors);
 	}
 
 	// The revive branch: paying for a revive shows an interstitial, then the player is back at the revive block.
 	[Fact]
 	public void paidReviveShowsAnInterstitialThenRevives(){
-		List<string> lines=new List<string>();
-		string folder=start(lines);
-		try{
-			game.play("wait 45");
-			tile t=tiles.tileList.Find(x=>x.groundInx==-2);
-			animatedObstacle block=t.animatedObstacles.Find(a=>a.type==animatedObstacleType.revive);
-			player.controller.trans.position=t.getTilePos(block.i,block.j);
-			game.play("wait 0.5");
-			player.state=playerState.trip;
-			Assert.Contains("Revive!",game.play("wait 2"));
-			int before=coins();
-			int cost=player.getReviveCost();
-			game.play("tap _GUI_death_button","wait 2");
-			Assert.True(interstitialShown(lines));
-			Assert.Equal(before-cost,coins());
-			Assert.Equal(messageType.revive,wizardMessages.currentMessage.currentType);
-			Assert.False(player.dead);
-			Assert.Equal(t.getTilePos(block.i,block.j),player.controller.trans.position);
-			Assert.Empty(Engine.errors);
-		}finally{
-			end(folder);
-		}
+		start();
+		game.play("wait 45");
+		tile t=tiles.tileList.Find(x=>x.groundInx==-2);
+		animatedObstacle block=t.animatedObstacles.Find(a=>a.type==animatedObstacleType.revive);
+		player.controller.trans.position=t.getTilePos(block.i,block.j);
+		player.triggerRevive(block);
+		player.touchSomethingBad(player.controller.trans.position,obstacle.spike);
+		Assert.Contains("Revive!",game.play("wait 2"));
+		int before=coins();
+		int cost=player.getReviveCost();
+		game.play("tap _GUI_death_button","wait 2");
+		Assert.True(interstitialShown());
+		Assert.Equal(before-cost,coins());
+		Assert.Equal(messageType.revive,wizardMessages.currentMessage.currentType);
+		Assert.False(player.dead);
+		Assert.Equal(t.getTilePos(block.i,block.j),player.controller.trans.position);
+		Assert.Empty(Engine.errors);
 	}
 
 	// Job: in the wand chest the cane is too dear; Earn plays a rewarded video, from either network, and pays for it.
@@ -98,20 +105,13 @@ public class monetizeJobsTests{
 	[InlineData(0)]		// Unity Ads
 	[InlineData(100)]	// Chartboost
 	public void earnPaysTheIncentivizedAdValue(int chartboostShare){
-		List<string> lines=new List<string>();
-		string folder=start(lines);
-		try{
-			remoteUpdate.mediation_chartboost_reward_prob=chartboostShare;
-			string s0=game.play("swipe left","wait 2","swipe left","wait 2"); File.AppendAllText("/tmp/E/dbg.txt","share="+chartboostShare+" pos="+player.currentI+","+player.currentJ+" msg="+wizardMessages.currentMessage.currentType+"\n"+s0+"\n");
-			Assert.Contains("Earn  ±20!",s0);
-			int before=coins();
-			game.play("tap _GUI_items_button1","wait 2");
-			Assert.Equal(before+remoteUpdate.incentivizedAdValue.getVal(),coins());
-			Assert.Empty(Engine.errors);
-		}finally{
-			remoteUpdate.mediation_chartboost_reward_prob=50;
-			end(folder);
-		}
+		start();
+		remoteUpdate.mediation_chartboost_reward_prob=chartboostShare;
+		Assert.Contains("Earn  ±20!",game.play("swipe left","wait 2","swipe left","wait 2"));
+		int before=coins();
+		game.play("tap _GUI_items_button1","wait 2");
+		Assert.Equal(before+remoteUpdate.incentivizedAdValue.getVal(),coins());
+		Assert.Empty(Engine.errors);
 	}
 
 	// the walks to each product's buy button: coins_500 under the cane in the wand chest, no_ads in the settings
@@ -125,22 +125,17 @@ public class monetizeJobsTests{
 	[InlineData("coins_500")]
 	[InlineData("no_ads")]
 	public void purchaseEndsUnpaidWithTheFailureMessage(string sku){
-		List<string> lines=new List<string>();
-		string folder=start(lines);
-		try{
-			int before=coins();
-			game.play(toBuy[sku]);
-			Assert.Contains("Purchase failed.",game.play("wait 3"));
-			Assert.Equal(before,coins());
-			Assert.False(saveData.adsAreDisabled());
-			game.play("wait 12","tap _GUI_items_button3","wait 1");
-			Assert.Equal(before,coins());
-			Assert.False(player.purchaseLock);
-			Assert.False(iaps.purchaseInProgress);
-			Assert.Empty(Engine.errors);
-		}finally{
-			end(folder);
-		}
+		start();
+		int before=coins();
+		game.play(toBuy[sku]);
+		Assert.Contains("Purchase failed.",game.play("wait 3"));
+		Assert.Equal(before,coins());
+		Assert.False(saveData.adsAreDisabled());
+		game.play("wait 12","tap _GUI_items_button3","wait 1");
+		Assert.Equal(before,coins());
+		Assert.False(player.purchaseLock);
+		Assert.False(iaps.purchaseInProgress);
+		Assert.Empty(Engine.errors);
 	}
 
 	// With the test switch the store completes the purchase; the receipt server is not here, so iaps grants it on
@@ -149,22 +144,20 @@ public class monetizeJobsTests{
 	[InlineData("coins_500")]
 	[InlineData("no_ads")]
 	public void paidPurchaseIsGrantedOnceThroughIaps(string sku){
-		List<string> lines=new List<string>();
-		string folder=start(lines);
+		start();
+		int before=coins();
+		GoogleIAB.testPurchasesSucceed=true;
 		try{
-			GoogleIAB.testPurchasesSucceed=true;
-			int before=coins();
 			game.play(toBuy[sku]);
 			game.play("wait 15");
-			Assert.Equal(messageType.purchase_complete,wizardMessages.currentMessage.currentType);
-			game.play("tap _GUI_items_button3","wait 1");
-			Assert.Equal(before+(sku=="coins_500"?remoteUpdate.purchaseCoinsAmount.getVal():0),coins());
-			Assert.Equal(sku=="no_ads",saveData.adsAreDisabled());
-			Assert.False(player.purchaseLock);
-			Assert.Empty(Engine.errors);
 		}finally{
 			GoogleIAB.testPurchasesSucceed=false;
-			end(folder);
 		}
+		Assert.Equal(messageType.purchase_complete,wizardMessages.currentMessage.currentType);
+		game.play("tap _GUI_items_button3","wait 1");
+		Assert.Equal(before+(sku=="coins_500"?remoteUpdate.purchaseCoinsAmount.getVal():0),coins());
+		Assert.Equal(sku=="no_ads",saveData.adsAreDisabled());
+		Assert.False(player.purchaseLock);
+		Assert.Empty(Engine.errors);
 	}
 }

@@ -98,26 +98,20 @@ public class settingsJobsTests : IDisposable{
 		Assert.Contains(after, effects());
 	}
 
-	[Fact]
-	public void theMenusOtherItemsRateShowTheCreditsAndSellNoAdsOnlyForPay(){
+	[Theory]
+	[InlineData(settingsType.rate, "tap _GUI_items_button1", "Application.OpenURL: https://play.google.com/store/apps/details?id=com.quanolix.questkeeper", "")]
+	[InlineData(settingsType.copyright, "", "Special thanks to:", "")]
+	[InlineData(settingsType.noAds, "tap _GUI_items_desc", "Purchase failed", "tap _GUI_items_button3")]
+	public void theItemsThatAreNoSwitchRateShowTheCreditsOrSellNoAdsForPayOnly(settingsType t, string tap, string shows, string ok){
 		game.startAfterTutorial();
-		openAt(settingsType.rate);
-		game.play("tap _GUI_items_button1", "wait 1");
-		Assert.Equal(remoteUpdate.rateURL, Application.lastOpenedURL);
-
-		Assert.Contains("Special thanks to:", openAtAgain(settingsType.copyright));
-
-		openAtAgain(settingsType.noAds);
-		Assert.Contains("Ok", game.play("tap _GUI_items_desc", "wait 11"));
-		game.play("tap _GUI_items_button3", "wait 1");
-		Assert.False(on(settingsType.noAds));
+		settingsType before=saveData.data.settings.getSettingsType();
+		openAt(t);
+		string shown=game.play(tap, "wait 11")+string.Join("\n", log);
+		Assert.Contains(shows, shown);
+		game.play(ok, "wait 1");
+		Assert.Equal(before, saveData.data.settings.getSettingsType());
 		Assert.False(iaps.purchaseInProgress || player.purchaseLock);
 		Assert.Empty(Engine.errors);
-	}
-
-	static string openAtAgain(settingsType t){
-		game.play("tap _GUI_items_X", "wait 2");
-		return openAt(t);
 	}
 
 	[Fact]
@@ -161,7 +155,9 @@ public class settingsJobsTests : IDisposable{
 
 	[Fact]
 	public void analyticsHitsAreSentOnlyWhileTheSettingAllows(){
-		game.startAfterTutorial();
+		string folder=game.startAfterTutorial();
+		log.Clear();
+		startAgain(folder);
 		Func<int> hits=() => log.FindAll(l => l.StartsWith("analytics hit: Game/scroll_endless/Restart")).Count;
 		Assert.Equal(1, hits());
 		die();

@@ -412,7 +412,7 @@ public class animatedObstacle : gameAsset
 			} else if (state == animatedObstacleState.spikeUp) {
 				tempPos.y = Mathf.Lerp (tempPos.y, 0f, Time.deltaTime * 25);
 				bool supress = false;
-				if(((int)saveData.data.shoes.getShoeType() & (int)shoeType.duck)>0 && player.currentTile == parent && player.currentI == i && player.currentJ == j){
+				if(((int)saveData.data.shoes.getShoeType() & (int)shoeType.shoes_sabatons)>0 && player.currentTile == parent && player.currentI == i && player.currentJ == j){
 					supress = true;
 				}
 				if (supress || time > spikeUpTime * 1f / bonuses.spikeSpeed()) {

@@ -24,15 +24,5 @@ public enum armorType
 	armor_spider = 1 << 19,
 	armor_pig = 1 << 20,
 	armor_devil = 1 << 21,
-	armor_robot = 1 << 22,
-
-	// the effects that bonuses tests, one armour each
-	arrow_protection = armor_bone,
-	fire_protection = armor_hood,
-	spider_protection = armor_cape,
-	blade_protection = armor_obsidian,
-	saw_protection = armor_chainmail,
-	blocks_protection = armor_tinfoil,
-	axe_protection = armor_plated,
-	blocks_slow = armor_cloak
+	armor_robot = 1 << 22
 }

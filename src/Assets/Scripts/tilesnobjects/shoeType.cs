@@ -15,18 +15,6 @@ public enum shoeType
 	shoes_loafers = 1 << 10,
 	shoes_hightops = 1 << 11,
 
-	// the effects that bonuses, player and animatedObstacle test, one shoe each
-	web_immune = shoes_soles,
-	prog_gate = shoes_heels,
-	crack_break = shoes_sandals,
-	prog_spike = shoes_sabatons,
-	shoes_steel = shoes_sabatons,
-	duck = shoes_sabatons,
-	jump_boots = shoes_boots,
-	lava_immune = shoes_mukluk,
-	oneblock_immune = shoes_cleats,
-	log_immune = shoes_crampons,
-	walkslower = shoes_loafers,
-	water_immune = shoes_hightops,
+	// no shoe of this version caps the speed at 72.5 %
 	shoes_platform = none
 }

@@ -13,17 +13,5 @@ public enum wandType
 	wand_dowel = 1 << 8,
 	wand_femur = 1 << 9,
 	wand_antenna = 1 << 10,
-	wand_stake = 1 << 11,
-
-	// the effects that bonuses tests, one wand each
-	spider_detect = wand_beacon,
-	block_detect = wand_wand,
-	saw_detect = wand_scepter,
-	gate_lower = wand_staff,
-	lock_open = wand_rod,
-	spike_detect = wand_cane,
-	block_slow = wand_dowel,
-	arrow_slow = wand_femur,
-	block_restore = wand_antenna,
-	auto_revive = wand_stake
+	wand_stake = 1 << 11
 }

@@ -1091,7 +1091,7 @@ public class player
 			}
 			else if
 			(
-				((_underOb & obstacle.spikes) > 0 && ((int)saveData.data.shoes.getShoeType() & (int)shoeType.shoes_steel) <= 0) ||
+				((_underOb & obstacle.spikes) > 0 && ((int)saveData.data.shoes.getShoeType() & (int)shoeType.shoes_sabatons) <= 0) ||
 				(_underOb & obstacle.saw) > 0 ||
 				(_underOb & obstacle.axe) > 0 ||
 				(_underOb & obstacle.spearGate) > 0 ||
