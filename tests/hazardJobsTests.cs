@@ -11,8 +11,6 @@ public class hazardJobsTests{
 		game.startAfterTutorial();
 		saveData.data.unlockQuest(t);
 		questMenu.setQuest(questMenu.questArr.FindIndex(q => q.t == t));
-		creeps.lastSpawnTime = 0;	// statics holding an earlier scene's Time.time: one app never sees time go back
-		creep.lastBiteTime = 0;
 		Engine.Run(0.5f);
 	}
 
@@ -58,7 +56,7 @@ public class hazardJobsTests{
 	}
 
 	// the hazard of that kind stood on: the cell that its animation flags, or the path cell nearest to it
-	static tile place(string kind){
+	static void place(string kind){
 		if(kind == "spider"){
 			for(int z = -1; z >= -6; z--){
 				player.controller.trans.position = new Vector3(-0.05f, 0, z - 0.05f);
@@ -67,7 +65,7 @@ public class hazardJobsTests{
 					if(tl.groundInx == z && (tl.activeObstacles & tileObstacles.spiders) > 0 && tl.holes.Count > 0){
 						int[] c = cell(tl, 0, 0, obstacle.path);
 						stand(tl, c[0], c[1]);
-						return tl;
+						return;
 					}
 				}
 			}
@@ -80,7 +78,6 @@ public class hazardJobsTests{
 		else if(kind == "block_fire" && a.swingInx == 0) p[1] -= 1;
 		else if(kind == "block_fire") p[0] -= 1;
 		stand(a.parent, p[0], p[1]);
-		return a.parent;
 	}
 
 	[Fact]
@@ -93,7 +90,8 @@ public class hazardJobsTests{
 		Assert.True(until(0.2f, () => player.state == playerState.dead));
 		Assert.Equal(0, hearts.playerHP.getVal());
 		Assert.Equal(messageType.dead_spikes, player.deathType);
-		Assert.Contains("_GUI_questInfo_text: <color=#ff4646>", game.play("wait 1"));
+		game.play("wait 1");
+		Assert.Equal(messageType.dead_spikes, wizardMessages.currentMessage.currentType);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -180,8 +178,8 @@ public class hazardJobsTests{
 		int[] c = flags == obstacle.none ? new int[]{a.i, a.j} : cell(a.parent, 5, 5, flags);
 		stand(a.parent, c[0], c[1]);
 		until(4, () => player.state == playerState.dead);
-		Assert.Equal(death, death == messageType.none ? messageType.none : player.deathType);
 		Assert.Equal(death == messageType.none ? playerState.run : playerState.dead, player.state);
+		if(death != messageType.none) Assert.Equal(death, player.deathType);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -195,7 +193,7 @@ public class hazardJobsTests{
 		saveData.data.setShoes(shoes);
 		saveData.data.setWand(wand);
 		animatedObstacle g = find(animatedObstacleType.gate);
-		animatedObstacle b = g.parent.animatedObstacles.Find(a => a.type == animatedObstacleType.button && a.parent == g.parent);
+		animatedObstacle b = g.parent.animatedObstacles.Find(a => a.type == animatedObstacleType.button);
 		stand(g.parent, b.i, b.j);
 		Assert.True(until(0.5f, () => g.state == animatedObstacleState.gateDown));
 		Assert.Equal(obstacle.none, g.parent.obstacleGrid[g.i][rowJ(g.parent, g.i)] & obstacle.spearGate);
@@ -242,27 +240,5 @@ public class hazardJobsTests{
 		game.play("wait 0.5");
 		Assert.NotEqual(messageState.show, wizardMessages.state);
 		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void zzMakeSave(){
-		System.IO.Directory.CreateDirectory("/tmp/B/save");
-		game.start("/tmp/B/save");
-		saveData.data.seeTutorial();
-		var sb = new System.Text.StringBuilder();
-		foreach(tile tl in tiles.tileList){ if(tl.groundInx != 0 && tl.groundInx != -1) continue; sb.AppendLine("tile " + tl.groundInx);
-			for(int a = 0; a < 10; a++){ for(int b = 0; b < 10; b++){ obstacle o = tl.obstacleGrid[a][b]; sb.Append((o & obstacle.wall) > 0 ? "#" : (o & obstacle.stay) > 0 ? "_" : (o & obstacle.button) > 0 ? "b" : (o & obstacle.spearGate) > 0 ? "g" : (o & obstacle.spikes) > 0 ? "^" : o == obstacle.none ? "0" : "."); } sb.AppendLine(); } }
-		System.IO.File.WriteAllText("/tmp/B/tile0.txt", sb.ToString());
-	}
-
-	[Fact]
-	public void zzDrive(){
-		game.startAfterTutorial();
-		var sb = new System.Text.StringBuilder();
-		foreach(string c in System.IO.File.ReadAllLines("/tmp/B/cmds.txt")){
-			game.play(c);
-			sb.AppendLine(c + " -> tile " + player.getMyTile() + " i,j " + player.currentI + "," + player.currentJ + " dir " + player.travelDir + " state " + player.state + " hp " + hearts.playerHP.getVal() + " msg " + wizardMessages.currentMessage.currentType);
-		}
-		System.IO.File.WriteAllText("/tmp/B/drive.txt", sb.ToString());
 	}
 }

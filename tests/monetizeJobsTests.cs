@@ -34,15 +34,21 @@ public class monetizeJobsTests : IDisposable{
 		GoogleIAB.testPurchasesSucceed=false;
 	}
 
-	// A start after the tutorial (game.startAfterTutorial, fresh statics for the second start too), the player on
-	// tile 0, WWW answered from this repository's stubs/www wherever the tests were built; the log is kept in lines.
+	// game.startAfterTutorial, with fresh statics for the second start too, and WWW answered from this repository's
+	// stubs/www from the first frame on wherever the tests were built (scene.defaultWww finds it only from a build
+	// inside the repository); the player stands on tile 0 and the log is kept in lines.
 	void start(){
-		folder=game.start();
+		folder=Directory.CreateTempSubdirectory("questkeeper-test-").FullName;
+		begin();
 		saveData.data.seeTutorial();
 		reset();
-		game.start(folder);
-		WWW.root=Path.GetFullPath(Path.Combine(here(),"..","stubs","www"));
+		begin();
 		Debug.logHandler=lines.Add;
+	}
+
+	void begin(){
+		scene.build(folder,Path.GetFullPath(Path.Combine(here(),"..","stubs","www")));
+		Engine.Run(2);
 	}
 
 	static string here([CallerFilePath] string file=""){
