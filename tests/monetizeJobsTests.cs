@@ -10,49 +10,28 @@ public class monetizeJobsTests : IDisposable{
 
 	List<string> lines=new List<string>();
 	string folder;
+	string cwd=Directory.GetCurrentDirectory();
 
-	// statics that a new process would have fresh and that the game's setup does not set again (an ad load left in
-	// flight by a test before keeps its flag, which blocks loading; a menu left open, or its last item and time), and
-	// the switches these tests turn
-	public monetizeJobsTests(){ reset(); }
+	// scene.defaultWww finds stubs/www above the tests' build or the current folder: from a build outside the
+	// repository (--artifacts-path) only the latter, so the current folder is the repository's while these run
+	public monetizeJobsTests(){
+		Directory.SetCurrentDirectory(Path.Combine(here(),".."));
+	}
+
 	public void Dispose(){
-		reset();
 		Debug.logHandler=null;
+		Directory.SetCurrentDirectory(cwd);
 		if(folder!=null){Directory.Delete(folder,true);}
-	}
-	static void reset(){
-		ads.interstitialReady=ads.loadingInterstitial=ads.interstitialVisible=ads.loadingInterstitialIE=adCompany.none;
-		ads.bannerReady=ads.loadingBanner=ads.bannerVisible=ads.loadingBannerIE=adCompany.none;
-		ads.lastInterstitialLoadTry=ads.lastBannerLoadTry=-100;
-		iaps.state=purchaseState.none;
-		iaps.purchaseInProgress=false;
-		itemMenu.state=itemMenu.subState=settingsMenu.state=settingsMenu.subState=questMenu.state=menuState.none;
-		itemMenu.lastMenuTime=0;
-		player.purchaseLock=false;
-		remoteUpdate.enableInterstitials=true;
-		remoteUpdate.mediation_chartboost_reward_prob=50;
-		GoogleIAB.testPurchasesSucceed=false;
-	}
-
-	// game.startAfterTutorial, with fresh statics for the second start too, and WWW answered from this repository's
-	// stubs/www from the first frame on wherever the tests were built (scene.defaultWww finds it only from a build
-	// inside the repository); the player stands on tile 0 and the log is kept in lines.
-	void start(){
-		folder=Directory.CreateTempSubdirectory("questkeeper-test-").FullName;
-		begin();
-		saveData.data.seeTutorial();
-		reset();
-		begin();
-		Debug.logHandler=lines.Add;
-	}
-
-	void begin(){
-		scene.build(folder,Path.GetFullPath(Path.Combine(here(),"..","stubs","www")));
-		Engine.Run(2);
 	}
 
 	static string here([CallerFilePath] string file=""){
 		return Path.GetDirectoryName(file);
+	}
+
+	// the player on tile 0 after the tutorial; the log is kept in lines
+	void start(){
+		folder=game.startAfterTutorial();
+		Debug.logHandler=lines.Add;
 	}
 
 	bool interstitialShown(){
@@ -77,7 +56,7 @@ public class monetizeJobsTests : IDisposable{
 		player.touchSomethingBad(player.controller.trans.position,obstacle.spike);
 		Assert.Contains("Restart!",game.play("wait 2"));
 		game.play("tap _GUI_items_button1","wait 2");
-		Assert.True(shown==interstitialShown(),"ads="+ads.interstitialReady+"/"+ads.loadingInterstitial+"/"+ads.loadingInterstitialIE+"/"+ads.lastInterstitialLoadTry+"/"+ads.interstitialTime+" t="+Time.time+" st="+_setup.state+" log="+string.Join("|",lines));
+		Assert.Equal(shown,interstitialShown());
 		Assert.Equal(gameState.play,_setup.state);
 		game.play("wait 8");
 		Assert.Equal(noAds?adCompany.none:adCompany.admob,ads.bannerVisible);
@@ -113,7 +92,7 @@ public class monetizeJobsTests : IDisposable{
 	public void earnPaysTheIncentivizedAdValue(int chartboostShare){
 		start();
 		remoteUpdate.mediation_chartboost_reward_prob=chartboostShare;
-		Assert.Contains("Earn  ±20!",game.play("swipe left","wait 2","swipe left","wait 2"));
+		Assert.Contains("Earn  ±20!",game.play("swipe left","wait 3","swipe left","wait 3"));
 		int before=coins();
 		game.play("tap _GUI_items_button1","wait 2");
 		Assert.Equal(before+remoteUpdate.incentivizedAdValue.getVal(),coins());
@@ -122,7 +101,7 @@ public class monetizeJobsTests : IDisposable{
 
 	// the walks to each product's buy button: coins_500 under the cane in the wand chest, no_ads in the settings
 	static readonly Dictionary<string,string[]> toBuy=new Dictionary<string,string[]>{
-		{"coins_500",new string[]{"swipe left","wait 2","swipe left","wait 2","tap _GUI_items_button2"}},
+		{"coins_500",new string[]{"swipe left","wait 3","swipe left","wait 3","tap _GUI_items_button2"}},
 		{"no_ads",new string[]{"swipe down","wait 1","tap _GUI_items_X","wait 1","swipe right","wait 2","tap _GUI_items_desc"}},
 	};
 
