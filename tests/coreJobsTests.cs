@@ -207,7 +207,6 @@ public class coreJobsTests{
 		string folder=game.startAfterTutorial();
 		saveData.data.screenOrientation=setting;
 		saveData.save();
-		_setup.setOrientation=false;	// as a new process has it: the orientation is set once a run of the program
 		game.start(folder);
 		Assert.Equal(portrait, Screen.autorotateToPortrait && Screen.autorotateToPortraitUpsideDown);
 		Assert.Equal(landscape, Screen.autorotateToLandscapeLeft && Screen.autorotateToLandscapeRight);

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -10,22 +9,10 @@ public class monetizeJobsTests : IDisposable{
 
 	List<string> lines=new List<string>();
 	string folder;
-	string cwd=Directory.GetCurrentDirectory();
-
-	// scene.defaultWww finds stubs/www above the tests' build or the current folder: from a build outside the
-	// repository (--artifacts-path) only the latter, so the current folder is the repository's while these run
-	public monetizeJobsTests(){
-		Directory.SetCurrentDirectory(Path.Combine(here(),".."));
-	}
 
 	public void Dispose(){
 		Debug.logHandler=null;
-		Directory.SetCurrentDirectory(cwd);
 		if(folder!=null){Directory.Delete(folder,true);}
-	}
-
-	static string here([CallerFilePath] string file=""){
-		return Path.GetDirectoryName(file);
 	}
 
 	// the player on tile 0 after the tutorial; the log is kept in lines

@@ -8,22 +8,9 @@ public class settingsJobsTests : IDisposable{
 
 	List<string> log=new List<string>();
 
-	// statics that a new process would have fresh and that the game's setup does not set again
-	public settingsJobsTests(){ reset(); Debug.logHandler=log.Add; }
-	public void Dispose(){ reset(); Debug.logHandler=null; }
-	static void reset(){
-		settingsMenu.state=menuState.none;
-		questMenu.state=menuState.none;
-		itemMenu.state=menuState.none;
-		player.purchaseLock=false;
-		iaps.purchaseInProgress=false;
-		_setup.setOrientation=false;
-		QKanalytics.lastHitTime=-1000;
-		QKanalytics.queuedHits.Clear();
-		Application.lastOpenedURL=null;
-	}
+	public settingsJobsTests(){ Application.lastOpenedURL=null; Debug.logHandler=log.Add; }
+	public void Dispose(){ Debug.logHandler=null; }
 
-	static string startAgain(string folder){ reset(); return game.start(folder); }
 
 	// the menu as the button opens it, showing the setting last looked at
 	static string openAt(settingsType t){
@@ -73,7 +60,7 @@ public class settingsJobsTests : IDisposable{
 		Assert.Equal(menuState.none, settingsMenu.state);
 		Assert.Empty(Engine.errors);
 
-		startAgain(folder);
+		game.start(folder);
 		Assert.False(on(settingsType.music));
 		Assert.True(on(settingsType.sound));
 	}
@@ -94,7 +81,7 @@ public class settingsJobsTests : IDisposable{
 		game.play("tap _GUI_items_desc", "wait 1");
 		Assert.Contains(after, effects());
 		Assert.Empty(Engine.errors);
-		startAgain(folder);
+		game.start(folder);
 		Assert.Contains(after, effects());
 	}
 
@@ -143,7 +130,7 @@ public class settingsJobsTests : IDisposable{
 		Assert.False(music.mainTheme.isPlaying);
 		Assert.True(sound.allSources.TrueForAll(s => s.mute));
 
-		startAgain(folder);
+		game.start(folder);
 		Assert.False(music.mainTheme.isPlaying);
 		saveData.data.setSettings(settingsType.music);
 		saveData.data.setSettings(settingsType.sound);
@@ -157,7 +144,7 @@ public class settingsJobsTests : IDisposable{
 	public void analyticsHitsAreSentOnlyWhileTheSettingAllows(){
 		string folder=game.startAfterTutorial();
 		log.Clear();
-		startAgain(folder);
+		game.start(folder);
 		Func<int> hits=() => log.FindAll(l => l.StartsWith("analytics hit: Game/scroll_endless/Restart")).Count;
 		Assert.Equal(1, hits());
 		die();
