@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static bool isDebugBuild { get { return false; } }
 
 		public static void Log(object message) { Emit(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Emit("Warning: " + (message == null ? "Null" : message.ToString())); }
 		public static void LogError(object message) { Emit("Error: " + (message == null ? "Null" : message.ToString())); }
 
 		// Nothing is drawn.

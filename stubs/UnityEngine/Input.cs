@@ -53,12 +53,8 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return mousePos; } }
 
 		public static bool GetMouseButton(int button) { return Valid(button) && mouse[button]; }
-		public static bool GetMouseButtonDown(int button) { return Valid(button) && mouse[button] && !mouseLast[button]; }
-		public static bool GetMouseButtonUp(int button) { return Valid(button) && !mouse[button] && mouseLast[button]; }
 
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !keysLast.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && keysLast.Contains(key); }
 
 		// True while any key or mouse button is held.
 		public static bool anyKey { get { return keys.Count > 0 || mouse[0] || mouse[1] || mouse[2]; } }

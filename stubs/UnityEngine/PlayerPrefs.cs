@@ -16,7 +16,6 @@ namespace UnityEngine
 		static Dictionary<string, object> store;
 		static string loadedFrom;
 
-		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
@@ -42,11 +41,6 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Store().ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Store().Remove(key)) Write();
-		}
 
 		public static void DeleteAll()
 		{

@@ -71,15 +71,6 @@ namespace UnityEngine
 			return f;
 		}
 
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
-		{
-			Vector3 n = axis.normalized;
-			if (n == Vector3.zero) return identity;
-			double h = angle * Math.PI / 360.0;
-			float s = (float)Math.Sin(h);
-			return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(h));
-		}
-
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		// The rotation whose +Z points along forward and whose +Y is as close to up as it can be.

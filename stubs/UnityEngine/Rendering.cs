@@ -142,7 +142,6 @@ namespace UnityEngine
 
 		public static void WarmupAllShaders() { }
 		public static void SetGlobalFloat(string propertyName, float value) { globalFloats[propertyName] = value; }
-		public static float GetGlobalFloat(string propertyName) { float f; return globalFloats.TryGetValue(propertyName, out f) ? f : 0f; }
 
 		internal static void ResetGlobals() { globalFloats.Clear(); found.Clear(); }
 	}
