@@ -1,8 +1,9 @@
 // Stand-in for the AdMob plug-in that ads.cs calls as AdmobAd.Instance() (a NeatPlug-style API): the banner and
 // interstitial members that ads.cs and the game's admobListener use. There is no ad network here, and every request
 // is filled: loading makes the ad ready a moment later (OnBannerLoaded, OnInterstitialLoaded); showing draws nothing.
-// A shown interstitial is written to the log and reported closed a moment later (OnInterstitialClosed). It hands its
-// events to the game as static C# events, raised in a frame of the game (PluginAgent).
+// Showing and hiding the banner, and a shown interstitial, are written to the log; the interstitial is reported
+// closed a moment later (OnInterstitialClosed). It hands its events to the game as static C# events, raised in a
+// frame of the game (PluginAgent).
 using System;
 using UnityEngine;
 
@@ -33,11 +34,12 @@ public class AdmobAd
 
 	public void ShowBannerAd ()
 	{
-		// nothing is drawn
+		Debug.Log("AdMob banner shown");
 	}
 
 	public void HideBannerAd ()
 	{
+		Debug.Log("AdMob banner hidden");
 	}
 
 	// hide: the ad is loaded hidden and shown by ShowInterstitialAd (the game always passes true)

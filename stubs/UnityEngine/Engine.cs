@@ -72,11 +72,11 @@ namespace UnityEngine
 			Input.NextFrame();
 		}
 
-		// Frames until that much simulated real time has passed.
+		// Frames until that much simulated real time has passed, or until the frame in which the game asked to quit.
 		public static void Run(float seconds)
 		{
 			double end = Time.real + seconds;
-			while (Time.real < end - 1e-6) Frame();
+			while (Time.real < end - 1e-6 && !Application.quitRequested) Frame();
 		}
 
 		// The application goes to the background (true) or comes back (false).
