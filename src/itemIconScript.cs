@@ -31,7 +31,7 @@ public class itemIcon {
         wType = _T;
     }
     public itemIcon( string _n, string _d, string _t, collectableType _T, string[] mList ){
-        constructor(_n,_d,_t,null);
+        constructor(_n,_d,_t,mList);
         cType = _T;
     }
     public void getParticles(){

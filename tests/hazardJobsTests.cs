@@ -95,9 +95,28 @@ public class hazardJobsTests{
 		Assert.Empty(Engine.errors);
 	}
 
+	// the turbine's three tries stop at the first that fits: one turbine to a tile
+	[Fact]
+	public void aTileGetsOneTurbineAtMost(){
+		quest(questType.scroll_axe);
+		for(int z = -1; z >= -12; z--){
+			player.controller.trans.position = new Vector3(-0.05f, 0, z - 0.05f);
+			Engine.Run(0.3f);
+			foreach(tile tl in tiles.tileList){
+				Assert.InRange(tl.animatedObstacles.GetRange(0, tl.animatedObstacleCount).FindAll(a => a.type == animatedObstacleType.turbine).Count, 0, 1);
+			}
+		}
+		Assert.Empty(Engine.errors);
+	}
+
 	[Fact]
 	public void spidersClimbOutOfTheirHolesAndBiteThePlayerToDeath(){
 		quest(questType.scroll_fang);
+		// the spiders' combined skin turns their normals with their vertices, so each stays square to its face
+		Mesh m = combinedSkin.skin.SMR.sharedMesh;
+		Vector3[] v = m.vertices;
+		int[] tr = m.triangles;
+		Assert.Equal(1f, Mathf.Abs(Vector3.Dot(Vector3.Cross(v[tr[1]] - v[tr[0]], v[tr[2]] - v[tr[0]]).normalized, m.normals[tr[0]])), 3);
 		place("spider");
 		Assert.True(until(4, () => creeps.creepList.Exists(c => c.state == creepState.chase)));
 		Assert.True(until(8, () => player.state == playerState.dead));

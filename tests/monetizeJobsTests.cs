@@ -50,6 +50,20 @@ public class monetizeJobsTests : IDisposable{
 		Assert.Empty(Engine.errors);
 	}
 
+	// With no connection when the banner's check runs, the banner loads at a later check once it is back.
+	[Fact]
+	public void aBannerLoadsOnceTheConnectionComesBack(){
+		start();
+		WWW.root=folder;
+		player.touchSomethingBad(player.controller.trans.position,obstacle.spike);
+		game.play("wait 2","tap _GUI_items_button1","wait 8");
+		Assert.Equal(adCompany.none,ads.bannerVisible);
+		WWW.root=scene.defaultWww();
+		game.play("wait 15");
+		Assert.Equal(adCompany.admob,ads.bannerVisible);
+		Assert.Empty(Engine.errors);
+	}
+
 	// The revive branch: paying for a revive shows an interstitial, then the player is back at the revive block.
 	[Fact]
 	public void paidReviveShowsAnInterstitialThenRevives(){

@@ -50,7 +50,7 @@ public class combinedSkin{
 			offset += mm.vertices.Length;
 			
 			uvs.AddRange(mm.uv);
-			normals.AddRange(mm.normals);
+			foreach(Vector3 n in mm.normals) normals.Add(new Vector3(n.x,n.z,-n.y));
 			
 			for(int j = 0; j < mm.vertices.Length; j++){
 				BoneWeight bw = new BoneWeight();

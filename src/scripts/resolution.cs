@@ -3,6 +3,7 @@ using UnityEngine;
 public class resolution  {
 
 	public static int lastWid;
+	public static int lastHei;
 	public static float currRatio;
 	
 	public static gameAsset mainCamera;
@@ -27,7 +28,7 @@ public class resolution  {
 
 	public static void update()
 	{
-		if(Screen.width != lastWid) updateAspect();
+		if(Screen.width != lastWid || Screen.height != lastHei) updateAspect();
 	}
 	
 	public static void setup()
@@ -55,6 +56,7 @@ public class resolution  {
 	public static void updateAspect()
 	{
 		lastWid = Screen.width;
+		lastHei = Screen.height;
 		
 		float aspectBase = 1.5f;
 		
@@ -68,7 +70,7 @@ public class resolution  {
 		t.origScale.x /= changeRatio;
 		t.origScale *= Mathf.Min (1f, currRatio);
 		logoObj.logo.origScale = t.origScale;
-		Vector3 temp = t.trans.localScale;
+		Vector3 temp = new Vector3(0.35f, 0.3f, 1f);
 		temp.x /= changeRatio;
 		t.trans.localScale = temp * Mathf.Min (1f, Mathf.Lerp (1f, currRatio, 0.5f));
 	

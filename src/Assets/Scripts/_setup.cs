@@ -85,6 +85,7 @@ public class _setup : MonoBehaviour{
 		if(Input.GetKeyDown(KeyCode.Escape) && !iaps.purchaseInProgress && wizardMessages.currentMessage.currentType!=messageType.quit){
 			AudioListener.volume=0.0f;
 			Time.timeScale=0.0f;
+			lastTime=Time.realtimeSinceStartup;
 			wizardMessages.newMessage(messageType.quit,messageType.yesNo,moodType.info,messageCloseType.rotate,false,false);
 		}
 	}

@@ -1053,7 +1053,7 @@ public class tile:gameAsset
 
 					for (int i = 0; i < 10; i++){
 						int sInx = Mathf.Abs(inx * 10) + i;
-						if (sInx > 0 && sInx % 5 == 0){					// add the pillar... 4 in every 5 section..
+						if (sInx > 0 && sInx % 5 == 0 && animatedObstacleCount < maxAnimatedObstacles - 2){					// add the pillar... 4 in every 5 section..
 							
 							animatedObstacles[animatedObstacleCount].trans.position = getTilePos(i, 9) + new Vector3(0.25f, 0f, 0);
 							animatedObstacles[animatedObstacleCount].MR.enabled = true;
@@ -1113,7 +1113,7 @@ public class tile:gameAsset
 									addBlock(i, j, pathName, obstacle.path | obstacle.scroll, ref vertInx);
 
 								}
-								else{
+								else if (!isPath(obstacleGrid[i][j]) || animatedObstacleCount < maxAnimatedObstacles){
 									if (isPath(obstacleGrid[i][j]))
 									{
 										animatedObstacles[animatedObstacleCount].i = i;
@@ -2200,7 +2200,7 @@ public class tile:gameAsset
 								
 								yInx += tiles.getRand (1, 4);			// level them out a bit
 								
-								if (yInx >= 9)
+								if (yInx >= 9 || animatedObstacleCount >= maxAnimatedObstacles - 1)
 									break;		// no space left on this tile
 							}
 						}
@@ -2517,7 +2517,7 @@ public class tile:gameAsset
 					
 					if (addToThisTile == 0){		// add some skeletons
 						
-						int maxSkeletons = tiles.getRand (1, 2);				// one or 2 per tile
+						int maxSkeletons = tiles.getRand (1, 3);				// one or 2 per tile
 						
 						int skeletonCount = 0;
 						
@@ -2551,7 +2551,7 @@ public class tile:gameAsset
 							}
 							
 							
-							if (skeletonCount >= maxSkeletons)
+							if (skeletonCount >= maxSkeletons || animatedObstacleCount >= maxAnimatedObstacles)
 								break;				/// 2 is enough...
 						}
 						
@@ -2623,7 +2623,7 @@ public class tile:gameAsset
 								
 								animatedObstacles [animatedObstacleCount].reset ();
 								animatedObstacleCount += 1;
-								
+								break;
 							}
 							
 						}
@@ -3195,7 +3195,7 @@ public class tile:gameAsset
 										open = false;
 							
 							
-							if (open){
+							if (open && animatedObstacleCount < maxAnimatedObstacles){
 								
 								obstacleGrid [randI][randJ] = obstacle.block | obstacle.pit;
 								
@@ -3279,7 +3279,7 @@ public class tile:gameAsset
 								animatedObstacleCount += 1;
 								
 								
-							} else
+							} else if (animatedObstacleCount < maxAnimatedObstacles)
 							{	// add a small tree close to the big tree level
 								
 								animatedObstacles [animatedObstacleCount].i = randI;			// needed for setting the correct shine

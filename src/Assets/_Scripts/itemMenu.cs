@@ -1101,7 +1101,7 @@ public class itemMenu{
 					vS.x = -getItemInx (lastCollectable) * 0.15f;
 				} else {
 					updateItems (0);
-					vS.x = 0.15f;
+					vS.x = 0;
 				}
 			}
 			itemsList.transform.localPosition = vS;

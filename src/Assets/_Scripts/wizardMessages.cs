@@ -639,7 +639,7 @@ public class wizardMessages : MonoBehaviour
             button2.guiText.text = color.hexRed + "No" + color.hexEnd;
 
             button1.guiTexture.color = color.rgb(40, 255, 40);
-            button2.guiTexture.color = color.rgb(2500, 40, 40);
+            button2.guiTexture.color = color.rgb(250, 40, 40);
         }
         else if (t2 == messageType.wizardNo)
         {

@@ -346,7 +346,7 @@ public class sound : MonoBehaviour {
 		}
 		
 		fireLoop.volume *= 0.9f;
-		conveyer.pitch = 1+Mathf.Sin(Time.time*10)*0.05f;
+		fireLoop.pitch = 1+Mathf.Sin(Time.time*10)*0.05f;
 		
 		if(fireLoop.volume < 0.025){
 			fireLoop.Stop();

@@ -555,7 +555,7 @@ public class settingsMenu {
 				}
 				menuBarVel = Mathf.Max(-0.0175f, Mathf.Min(menuBarVel, 0.0175f));
 				lastMenuX = d;
-				moveDelta += Mathf.Abs(d/Screen.width);
+				moveDelta += Mathf.Abs(d);
 				return true;
 			} else if (subState == menuState.openURL) {
 				if (wizardMessages.button1.bounceInx >= GUIItem.bounceVals.Length || wizardMessages.button1.bounceInx < 0) {

@@ -149,6 +149,8 @@ public class ads : MonoBehaviour
 				Debug.Log ("No internet connection!");
 			}
 		}
+		
+		if ((loadingBanner & company) <= 0) {loadingBannerIE &= ~company;}		// no banner load was started, so a later one may try again
 	}
 	
 	public static List<adCompany> companySelector = new List<adCompany>();
@@ -259,7 +261,7 @@ public class ads : MonoBehaviour
 		
 		if (showMockup)
 		{
-			interstitialReceived(adCompany.none);
+			interstitialReceived(company);
 		}
 	}
 	
