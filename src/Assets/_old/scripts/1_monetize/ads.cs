@@ -150,7 +150,7 @@ public class ads : MonoBehaviour
 			}
 		}
 		
-		if ((loadingBanner & company) <= 0) {loadingBannerIE &= ~company;}		// no banner load was started, so a later one may try again
+		if ((loadingBanner & company) <= 0) {bannerFailed (company);}		// no banner load was started, so a later one may try again
 	}
 	
 	public static List<adCompany> companySelector = new List<adCompany>();
