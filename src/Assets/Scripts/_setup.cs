@@ -282,7 +282,7 @@ public class _setup : MonoBehaviour{
 			if(player.newCollectable && resetCharacterPos){
 				hearts.setTmpText(1);
 				hearts.setTmpText(2);
-				wizardMessages.newMessage(messageType.new_collectable,messageType.wizardOK,moodType.happy,messageCloseType.clickButton,true,true);//wizard says "you got one" and you click "great"
+				wizardMessages.newMessage(messageType.new_collectable,messageType.wizardOK,moodType.happy,messageCloseType.changeTile,true,true);//wizard says "you got one" and you click "great"
 				player.state=playerState.read;//hide currency stuff
 				player.newCollectable=false;
 				sound.play(sound.thisScript.heartNew);
@@ -297,7 +297,7 @@ public class _setup : MonoBehaviour{
 				if(remoteUpdate.thisAppUpToDate){
 					wizardMessages.newMessage(player.restartMessage,messageType.none,moodType.sad,messageCloseType.wait5,true,false);
 				}else{
-					wizardMessages.newMessage(messageType.new_update, messageType.getIt, moodType.info, messageCloseType.clickButton,true,true);
+					wizardMessages.newMessage(messageType.new_update, messageType.getIt, moodType.info, messageCloseType.changeTile,true,true);
 				}
 			}
 			player.restartMessage=messageType.none;

@@ -276,7 +276,7 @@ public class saveData{
 		val ^= t;//enabled and disabled a value
 	
 		settings.set(val);
-		Analytics.gua.analyticsDisabled = (data.settings.getSettingsType()&settingsType.disableAnalytics) <= 0;
+		Analytics.gua.analyticsDisabled = (data.settings.getSettingsType()&settingsType.analytics) <= 0;
 		
 		if(t == settingsType.lowQuality){
 		

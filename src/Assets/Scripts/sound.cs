@@ -217,7 +217,7 @@ public class sound : MonoBehaviour {
 	}
 	
 	public static void setMute(bool force){
-		bool mute = (saveData.data.settings.getSettingsType()&settingsType.mute) <= 0;
+		bool mute = (saveData.data.settings.getSettingsType()&settingsType.sound) <= 0;
 		if(muted != mute || force){
 			for(int i = 0; i < allSources.Count; i++){
 				allSources[i].mute = mute;

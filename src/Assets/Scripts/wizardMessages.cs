@@ -855,7 +855,7 @@ public class wizardMessages : MonoBehaviour
 
             if (travelDir == Vector3.zero || Vector3.Angle(travelDir, playerDir) < 45f)
             {
-                if ( (currentMessage.closeType & messageCloseType.dirChange) >0)
+                if ( (currentMessage.closeType & messageCloseType.rotate) >0)
                 {
                     hideBubble = false;
 
@@ -863,31 +863,31 @@ public class wizardMessages : MonoBehaviour
 
             }
 
-            if (player.getMyTile() == currentMessage.tile && (currentMessage.closeType & messageCloseType.moveCloser) >0)
+            if (player.getMyTile() == currentMessage.tile && (currentMessage.closeType & messageCloseType.changeTile) >0)
             {
 
                 hideBubble = false;
 
             }
-            else if (Time.time - currentMessage.time < 7f && (currentMessage.closeType & messageCloseType.timer30fpsBattery) >0)
+            else if (Time.time - currentMessage.time < 7f && (currentMessage.closeType & messageCloseType.none) >0)
             {
 
                 hideBubble = false;
 
             }
-            else if (Time.time - currentMessage.time < 5f && (currentMessage.closeType & messageCloseType.timer20fpsBattery) >0)
+            else if (Time.time - currentMessage.time < 5f && (currentMessage.closeType & messageCloseType.wait5) >0)
             {
 
                 hideBubble = false;
 
             }
-            else if (Time.time - currentMessage.time < 2f && (currentMessage.closeType & messageCloseType.quick) >0)
+            else if (Time.time - currentMessage.time < 2f && (currentMessage.closeType & messageCloseType.waitShort) >0)
             {
 
                 hideBubble = false;
 
             }
-            else if (currentMessage.y == player.currentI&& (currentMessage.closeType & messageCloseType.horizontal) >0)
+            else if (currentMessage.y == player.currentI&& (currentMessage.closeType & messageCloseType.changeY) >0)
             {
                 hideBubble = false;
             }
@@ -1146,9 +1146,7 @@ public class wizardMessages : MonoBehaviour
 	public static string getStr(string[] arr) {
 		UnityEngine.Random.seed = (int)(Time.realtimeSinceStartup * 1000f);
 
-		string str =  arr[UnityEngine.Random.Range(0, arr.Length)]; 
-
-		return str;
+		return arr[UnityEngine.Random.Range(0, arr.Length)];
 	}
 
     public static string getMessageText(messageType t) {

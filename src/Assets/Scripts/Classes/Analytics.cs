@@ -10,7 +10,6 @@ public class Analytics : MonoBehaviour {
 	{
 		gua = GoogleUniversalAnalytics.Instance;
 
-		// the settings bit that QKanalytics tests (4) and save.cs reads as disableAnalytics: set means analytics on
 		gua.analyticsDisabled = (saveData.data.settings.getSettingsType() & settingsType.analytics) <= 0;
 
 		QKanalytics.analyticsInitialized = true;

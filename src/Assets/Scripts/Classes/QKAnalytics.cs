@@ -40,7 +40,7 @@ public class QKanalytics {
     }
 
     public static void sendHit(string category, string action, string label, int value){
-		if (((int)saveData.data.settings.getSettingsType() & 4) > 0 && analyticsInitialized && remoteUpdate.enableAnalytics) {
+		if ((saveData.data.settings.getSettingsType() & settingsType.analytics) > 0 && analyticsInitialized && remoteUpdate.enableAnalytics) {
             if(Debug.isDebugBuild)
     		    Debug.Log ("Attempting analytics hit...");
 

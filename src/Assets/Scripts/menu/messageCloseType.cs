@@ -9,15 +9,4 @@ public enum messageCloseType
 	wait3 = 1 << 4,
 	waitShort = 1 << 5,
 	changeY = 1 << 6,
-
-	// the names that wizardMessages reads
-	dirChange = rotate,
-	moveCloser = changeTile,
-	timer20fpsBattery = wait5,
-	timer30fpsBattery = none,
-	quick = waitShort,
-	horizontal = changeY,
-	// closed by the bubble's button, or once the player leaves the tile
-	clickButton = changeTile,
-	wizardOK = none
 }

@@ -19,8 +19,5 @@ public enum settingsType
 	fingerTap = 1 << 13,
 	screenOrientation = 1 << 14,
 
-	// the names that sound, save and tile read: the bit set means the sound or analytics is on
-	mute = sound,
-	disableAnalytics = analytics,
 	disableOrthoButClose = noOrtho
 }
