@@ -28,11 +28,11 @@ public class arrows{
 		for(int i = 0; i < 10; i++){
 			
 			GameObject newGO = new GameObject();
-			GameObject mirk = (GameObject)GameObject.Instantiate(_setup.thisScript.arrowGO);
-			mirk.transform.parent = newGO.transform;
+			GameObject arrowObj = (GameObject)GameObject.Instantiate(_setup.thisScript.arrowGO);
+			arrowObj.transform.parent = newGO.transform;
 			
 			
-			arrowList.Add(new arrow(new gameAsset(mirk, false)));
+			arrowList.Add(new arrow(new gameAsset(arrowObj, false)));
 			arrowList[i].ga.trans = newGO.transform;
 			
 			arrowList[i].ga.MR.sharedMaterial = _setup.thisScript.envMat;

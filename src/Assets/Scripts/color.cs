@@ -20,9 +20,7 @@ public class color{
 		float fb = b / 255.0f;
 		float fa = a / 255.0f;
 		
-		Color c = new Color(fr, fg, fb, fa);
-		
-		return c;
+		return new Color(fr, fg, fb, fa);
 	}
 	
 	public static Color rgb(int r, int g, int b){
@@ -31,8 +29,6 @@ public class color{
 		float fg = g / 255.0f;
 		float fb = b / 255.0f;
 
-		Color c = new Color(fr, fg, fb);
-		
-		return c;
+		return new Color(fr, fg, fb);
 	}
 }

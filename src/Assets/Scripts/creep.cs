@@ -97,11 +97,11 @@ public class creep
 		lastTile = null;
 		lastObstacleInx = Vector2.zero;
 		
-		int length = (int)Mathf.Floor(pos.z + 0.5f - 0.1f);
+		int groundInx = (int)Mathf.Floor(pos.z + 0.5f - 0.1f);
 		
 		for(int i = 0; i < tiles.tileList.Count; i++)
 		{
-			if(tiles.tileList[i].groundInx == length)
+			if(tiles.tileList[i].groundInx == groundInx)
 			{
 				lastTile = tiles.tileList[i];
 				pos -= tiles.tileList[i].trans.position;
@@ -349,14 +349,14 @@ public class creep
 
 		}
 		else if(state == creepState.chase)  {
-			Vector3 posccc = player.getCurrentPosition();
+			Vector3 playerPos = player.getCurrentPosition();
 			
-			if(flock(ref wantedPos, ref posccc, 10, 0, radius, player.radius))
+			if(flock(ref wantedPos, ref playerPos, 10, 0, radius, player.radius))
 			{
 				if(timeToBite <= 0 && Time.time - lastBiteTime > 0.25f)
 				{
 					
-					pushVec = -(wantedPos - posccc).normalized * 0.005f;
+					pushVec = -(wantedPos - playerPos).normalized * 0.005f;
 					
 					player.travelSpeed *= 0.8f;
 					ga.animation.Play("attack");

@@ -20,12 +20,12 @@ public class creeps
 			for(int i = 0; i < creepList.Count; i++)
 				GameObject.Destroy(creepList[i].ga.go);
 			
-			GameObject cake = GameObject.Find("creepRoot");
-			while(cake != null)
+			GameObject root = GameObject.Find("creepRoot");
+			while(root != null)
 			{
-				cake.name = "_destroyedCreepRoot";
-				GameObject.Destroy(cake);
-				cake = GameObject.Find("creepRoot");
+				root.name = "_destroyedCreepRoot";
+				GameObject.Destroy(root);
+				root = GameObject.Find("creepRoot");
 			}
 			
 			System.GC.Collect();

@@ -611,7 +611,7 @@ public class death {
 				
 				deathChestGO.animation.Play("keymove");
 				deathChestGO.animation["keymove"].speed = 0f;
-				deathChestGO.animation["keymove"].normalizedTime = 1f - ((float)origDeathChestCounterVal / (float)saveData.deathChestCountdownVal());
+				deathChestGO.animation["keymove"].normalizedTime = 1f - (origDeathChestCounterVal / (float)saveData.deathChestCountdownVal());
 				
 				
 				deathChestName.transform.localScale = deathChestName.origScale;
@@ -664,10 +664,10 @@ public class death {
 					
 					dottedLine.SetFloat("_UVInterp", 2f - (animInterp * 2f));
 					
-					float sineYoffset = Mathf.Sin(Time.time * 50f) * 0.0035f;
-					float sineCosoffset = Mathf.Sin(Time.time * 75f) * 0.0035f;
+					float sineXoffset = Mathf.Sin(Time.time * 50f) * 0.0035f;
+					float sineYoffset = Mathf.Sin(Time.time * 75f) * 0.0035f;
 					
-					Vector3 shakeV = new Vector3(sineYoffset, sineCosoffset, 0f);
+					Vector3 shakeV = new Vector3(sineXoffset, sineYoffset, 0f);
 					
 					player.travelDistance.transform.localPosition = player.travelDistance.origPosition + (shakeV * 2.5f);
 					deathChestCounter.transform.localPosition = deathChestCounter.origPosition + (shakeV * 0.5f);
@@ -722,10 +722,10 @@ public class death {
 			} else if(subState == deathScreenState.show_unlock){
 				if(deathChestGO.animation["unlock"].time > 1.95f){
 					if(addSparks){
-						bool unlockedItem = setMysteryObject();
+						bool gaveMoney = setMysteryObject();
 						deathChestSparks.pe.Emit();
 						
-						if(unlockedItem){
+						if(gaveMoney){
 							deathChestCoins.pe.Emit();
 						}
 						

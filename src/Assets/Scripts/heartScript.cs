@@ -111,7 +111,7 @@ public class hearts {
         lastHurtAmt = 1f;
         int numHearts = getNumHearts( getNumUnlockedCollectables() );
         if(heartVal < 0){
-            playerHP.reset( (int)numHearts, 0);
+            playerHP.reset( numHearts, 0);
         }else{
             playerHP.reset( Mathf.Max( playerHP.getVal(), 1 ), 0);
         }

@@ -795,7 +795,7 @@ public class itemMenu{
 				if(itemArr [i].hideNameTilFound && !itemArr [i].isUnlocked()){
 					itemName.guiText.text = "? ? ?";
 
-				}else if ((object)itemArr == (object)items_armor) {
+				}else if (itemArr == items_armor) {
 					if((saveData.data.armorToView & itemArr [inx].aType) > 0){
 						if (itemArr [inx].aType != armorType.armor_smock) {
 							itemName.guiText.text = color.hexPurple + "New: " +color.hexEnd+ itemArr [i].name;
@@ -808,7 +808,7 @@ public class itemMenu{
 					} else {
 						itemName.guiText.text = itemArr [i].name;
 					}
-				} else if ((object)itemArr == (object)items_shoes) {
+				} else if (itemArr == items_shoes) {
 					if((saveData.data.shoesToView & itemArr [inx].sType) > 0){
 						if (itemArr [inx].sType != shoeType.shoes_shoe) {
 							itemName.guiText.text = color.hexPurple + "New: " +color.hexEnd+ itemArr [i].name;
@@ -821,7 +821,7 @@ public class itemMenu{
 						itemName.guiText.text = itemArr [i].name;
 					}
 
-				} else if ((object)itemArr == (object)items_wands) {
+				} else if (itemArr == items_wands) {
 					if ((saveData.data.wandToView & itemArr [inx].wType) > 0) {
 						if (itemArr [inx].wType != wandType.wand_torch) {
 							itemName.guiText.text = color.hexPurple + "New: " +color.hexEnd+ itemArr [i].name;
@@ -833,7 +833,7 @@ public class itemMenu{
 					} else {
 						itemName.guiText.text = itemArr [i].name;
 					}
-				} else if ((object)itemArr == (object)items_collectables) {
+				} else if (itemArr == items_collectables) {
 					if ((saveData.data.collectableToView & itemArr [inx].cType) > 0) {
 						itemName.guiText.text = color.hexPurple + "New: " +color.hexEnd+ itemArr [i].name;
 						saveData.data.collectableToView &= ~itemArr [inx].cType;
@@ -852,7 +852,7 @@ public class itemMenu{
 					setCharClothing(itemArr[inx]);
 
 					//wizard item comments
-					if ((object)itemArr == (object)items_collectables) {
+					if (itemArr == items_collectables) {
 						if (!hasSeenCollectableInfo) {
 							wizardMessages.newMessage (messageType.collectable_info, messageType.none, moodType.info, messageCloseType.rotate, false, false);
 							hasSeenCollectableInfo = true;
@@ -865,7 +865,7 @@ public class itemMenu{
 						wizardMessages.newMessage (messageType.item_info, messageType.none, moodType.info, messageCloseType.rotate, false, false);
 					}
 				} else {
-					if ((object)itemArr != (object)items_collectables) {
+					if (itemArr != items_collectables) {
 						int cost = itemArr [inx].cost.getVal();
 						if (saveData.data.playerMoney.getVal () < cost) {
 							wizardMessages.newMessage (messageType.buy_item, messageType.buyMenu, moodType.sad, messageCloseType.rotate, true, false);
@@ -895,7 +895,7 @@ public class itemMenu{
 
 					//handle show/update the button
 					//write the desc
-					if ((object)itemArr == (object)items_collectables) {
+					if (itemArr == items_collectables) {
 						itemDesc.guiText.text = "This artifact is still missing";
 					} else {
 						itemBuyButton.set (true);
@@ -982,13 +982,13 @@ public class itemMenu{
 				questMenu.setQuest (questMenu.getItemInx(questMenu.currentQuest().t));
 
 				//assign the last item
-				if ((object)itemArr == (object)items_collectables) {
+				if (itemArr == items_collectables) {
 					lastCollectable = itemArr [inx].cType;
-				} else if ((object)itemArr == (object)items_armor) {
+				} else if (itemArr == items_armor) {
 					lastArmor = itemArr [inx].aType;
-				} else if ((object)itemArr == (object)items_wands) {
+				} else if (itemArr == items_wands) {
 					lastWand = itemArr [inx].wType;
-				} else if ((object)itemArr == (object)items_shoes) {
+				} else if (itemArr == items_shoes) {
 					lastShoe = itemArr [inx].sType;
 				}
 			}
@@ -1049,19 +1049,19 @@ public class itemMenu{
 			int u = 0;
 			int t = itemArr.Count;
 			for (int i = 0; i < itemArr.Count; i++) {
-				if ((object)itemArr == (object)items_armor) {
+				if (itemArr == items_armor) {
 					if ((saveData.data.unlockedArmor.getArmorType () & itemArr [i].aType) > 0) {
 						u++;
 					}
-				} else if ((object)itemArr == (object)items_wands) {
+				} else if (itemArr == items_wands) {
 					if ((saveData.data.unlockedWands.getWandType () & itemArr [i].wType) > 0) {
 						u++;
 					}
-				} else if ((object)itemArr == (object)items_shoes) {
+				} else if (itemArr == items_shoes) {
 					if ((saveData.data.unlockedShoes.getShoeType () & itemArr [i].sType) > 0) {
 						u++;
 					}
-				} else if ((object)itemArr == (object)items_collectables) {
+				} else if (itemArr == items_collectables) {
 					if ((saveData.data.unlockedCollectables.getCollectableType () & itemArr [i].cType) > 0) {
 						u++;
 					}
@@ -1071,7 +1071,7 @@ public class itemMenu{
 
 			//scroll to the current wand
 			Vector3 vS = itemsList.transform.localPosition;
-			if ((object)itemArr == (object)items_armor) {
+			if (itemArr == items_armor) {
 				if (lastArmor != armorType.none) {
 					updateItems (getItemInx (lastArmor));
 					vS.x = -(getItemInx (lastArmor)) * 0.15f;
@@ -1079,7 +1079,7 @@ public class itemMenu{
 					updateItems (getItemInx (saveData.data.armor.getArmorType ()));
 					vS.x = -(getItemInx (saveData.data.armor.getArmorType ())) * 0.15f;
 				}
-			} else if ((object)itemArr == (object)items_wands) {
+			} else if (itemArr == items_wands) {
 				if (lastWand != wandType.none) {
 					updateItems (getItemInx (lastWand));
 					vS.x = -(getItemInx (lastWand)) * 0.15f;
@@ -1087,7 +1087,7 @@ public class itemMenu{
 					updateItems (getItemInx (saveData.data.wand.getWandType ()));
 					vS.x = -(getItemInx (saveData.data.wand.getWandType ())) * 0.15f;
 				}
-			} else if ((object)itemArr == (object)items_shoes) {
+			} else if (itemArr == items_shoes) {
 				if (lastShoe != shoeType.none) {
 					updateItems (getItemInx (lastShoe));
 					vS.x = -getItemInx (lastShoe) * 0.15f;
@@ -1095,7 +1095,7 @@ public class itemMenu{
 					updateItems (getItemInx (saveData.data.shoes.getShoeType ()));
 					vS.x = -getItemInx (saveData.data.shoes.getShoeType ()) * 0.15f;
 				}
-			} else if ((object)itemArr == (object)items_collectables) {
+			} else if (itemArr == items_collectables) {
 				if (lastCollectable != collectableType.none) {
 					updateItems (getItemInx (lastCollectable));
 					vS.x = -getItemInx (lastCollectable) * 0.15f;
@@ -1270,7 +1270,7 @@ public class itemMenu{
 					saveData.data.giveMoney (-price);
 
 					//save unlocked
-					if ((object)itemArr == (object)items_armor) {
+					if (itemArr == items_armor) {
 						saveData.data.unlockArmor(itemArr [inx].aType);
 						
 						QKanalytics.queuedHits.Add(new QKanalytic("Buy_armor",itemArr [inx].aType.ToString(),"Success",1));
@@ -1278,14 +1278,14 @@ public class itemMenu{
 						//force flush
 						QKanalytics.processQueue(true);
 
-					} else if ((object)itemArr == (object)items_wands) {
+					} else if (itemArr == items_wands) {
 						saveData.data.unlockWand(itemArr [inx].wType);
 						
 						QKanalytics.queuedHits.Add(new QKanalytic("Buy_wand",itemArr [inx].wType.ToString(),"Success",1));
 						
 						//force flush
 						QKanalytics.processQueue(true);
-					} else if ((object)itemArr == (object)items_shoes) {
+					} else if (itemArr == items_shoes) {
 						saveData.data.unlockShoe(itemArr [inx].sType);
 						
 						QKanalytics.queuedHits.Add(new QKanalytic("Buy_shoe",itemArr [inx].sType.ToString(),"Success",1));

@@ -391,8 +391,7 @@ public class player
 			}
 		}
 		
-		int _val = (int)-Mathf.Floor((currentPosition.z + 0.5f - 0.1f) * 10);
-		return(_val);
+		return((int)-Mathf.Floor((currentPosition.z + 0.5f - 0.1f) * 10));
 	}
 	
 	public static void updateTravelDistance()
@@ -411,21 +410,21 @@ public class player
 			travelDistance.guiText.text = getTravelDistanceString(_currentVal);
 			_val = _currentVal;
 			
-			int _bestMultiplier = saveData.data.getBestTravelDistance();
-			if(_bestMultiplier < _val)
+			int _bestVal = saveData.data.getBestTravelDistance();
+			if(_bestVal < _val)
 			{
 				saveData.data.setBestTravelDistance(_val);
-				_bestMultiplier = _val;
+				_bestVal = _val;
 				
 				travelDistance.guiText.color = Color.green;
-				if(bestNew.guiText.enabled == false && _bestMultiplier > 0)
+				if(bestNew.guiText.enabled == false && _bestVal > 0)
 				{
 					sound.play(sound.thisScript.newTopScore);
 				}
 				bestNew.set(true);
 			}
 			
-			bestTravelDistance.guiText.text = getTravelDistanceString(_bestMultiplier);
+			bestTravelDistance.guiText.text = getTravelDistanceString(_bestVal);
 		}
 		
 		Vector3 _pos = bestTravel.transform.localPosition;
@@ -729,7 +728,7 @@ public class player
 
 				if((_underOb2 & obstacle.swordOwner) > 0)
 				{
-					wizardMessages.newMessage(messageType.wizard_bump, messageType.none, moodType.bump, messageCloseType.wizardOK | messageCloseType.wait5, false, true);
+					wizardMessages.newMessage(messageType.wizard_bump, messageType.none, moodType.bump, messageCloseType.wait5, false, true);
    				}
    				else if((_underOb2 & obstacle.scroll) > 0 && (_underOb2 & obstacle.wall) > 0 && getMyTile() == 0)
    				{

@@ -142,9 +142,7 @@ public class questIcon
 	{
 		int timesBeaten = Mathf.Max(0, questProgress.getQuest(t).numTimesBeaten.getVal() - 1);
 
-		int reward = (int)Mathf.Max(50, rewardCoins - timesBeaten * 25);
-
-		return reward;
+		return Mathf.Max(50, rewardCoins - timesBeaten * 25);
 	}
 
 	public bool isUnlocked()
@@ -260,7 +258,7 @@ public class questMenu
 			itemMenu.itemSlots[i].set(true);
 
 			// assign images...
-			itemMenu.itemSlots[i].guiTexture.texture	= (Texture)questArr[i].tex;
+			itemMenu.itemSlots[i].guiTexture.texture	= questArr[i].tex;
 		}
 		
 		if (state == menuState.close || state == menuState.none)
@@ -643,13 +641,13 @@ public class questMenu
 
 
 
-			Vector3 startPos		= itemsList.transform.localPosition;
+			Vector3 listPos		= itemsList.transform.localPosition;
 			
 			updateItems(currQuestInx);
 			
-			startPos.x = -currQuestInx * 0.15f;
+			listPos.x = -currQuestInx * 0.15f;
 			
-			itemsList.transform.localPosition = startPos;
+			itemsList.transform.localPosition = listPos;
 			
 			setItem();
 			
@@ -840,7 +838,7 @@ public class questMenu
 					return false;
 				}
 				
-				float mouseDown = Input.mousePosition.x - startPos.x;
+				float dX = Input.mousePosition.x - startPos.x;
 				
 				
 				startPos = Input.mousePosition;
@@ -848,26 +846,26 @@ public class questMenu
 				
 				Vector3 target = itemsList.transform.localPosition;
 				
-				target.x += mouseDown / Screen.width;
+				target.x += dX / Screen.width;
 				
 				itemsList.transform.localPosition = target;
 				
 				
-				mouseDown /= Screen.width;
-				if (menuBarVel < 0 && mouseDown > 0 || (menuBarVel > 0 && mouseDown < 0) || mouseDown == 0)
+				dX /= Screen.width;
+				if (menuBarVel < 0 && dX > 0 || (menuBarVel > 0 && dX < 0) || dX == 0)
 				{
-					menuBarVel = Mathf.Lerp(menuBarVel, mouseDown, Time.deltaTime * 15);
+					menuBarVel = Mathf.Lerp(menuBarVel, dX, Time.deltaTime * 15);
 				}
 				else
 				{
-					menuBarVel = mouseDown;
+					menuBarVel = dX;
 				}
 				
 
 				menuBarVel = Mathf.Max(-0.0175f, Mathf.Min(menuBarVel, 0.0175f));
 				
 
-				lastMenuX = mouseDown;
+				lastMenuX = dX;
 
 				
 				return true;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-// the game's switches and numbers that a remote configuration may change; src names no address to fetch one
-// from, so these are the values the game runs with
+// the game's switches and numbers that a remote configuration may change
 public class remoteUpdate
 {
 	public static bool doUpdate = false;
@@ -49,7 +48,7 @@ public class remoteUpdate
 	
 	public static void update(){
 		if(doUpdate){
-			doUpdate = false;	// nothing to fetch: the values above stay
+			doUpdate = false;
 		}
 	}
 }

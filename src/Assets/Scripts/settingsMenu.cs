@@ -280,7 +280,7 @@ public class settingsMenu {
 	}
 
 	public static void setItem() {
-		float time = 10;
+		float lerpVal = 10;
 		int inx = getItemInx();
 
         if (inx != lastItem || subState == menuState.open) {
@@ -328,16 +328,16 @@ public class settingsMenu {
 		} else {
 			for (int n=0; n<itemMenu.itemSlots.Count; n++) {
 				if (settingsArr.Count > n && settingsArr[n].text != string.Empty && n == inx) {
-					itemMenu.itemSlots[n].transform.localScale = Vector3.Lerp(itemMenu.itemSlots[n].transform.localScale, itemMenu.itemSlots[n].origScale*0.55f, Time.deltaTime*time);
+					itemMenu.itemSlots[n].transform.localScale = Vector3.Lerp(itemMenu.itemSlots[n].transform.localScale, itemMenu.itemSlots[n].origScale*0.55f, Time.deltaTime*lerpVal);
 				} else {
-					itemMenu.itemSlots[n].transform.localScale = Vector3.Lerp(itemMenu.itemSlots[n].transform.localScale, itemMenu.itemSlots[n].origScale, Time.deltaTime*time);
+					itemMenu.itemSlots[n].transform.localScale = Vector3.Lerp(itemMenu.itemSlots[n].transform.localScale, itemMenu.itemSlots[n].origScale, Time.deltaTime*lerpVal);
 				}
 			}
 		}
 
 		if (inx >= 0 && inx < settingsArr.Count && subState != menuState.open) {
-			itemName.transform.localScale = Vector3.Lerp(itemName.transform.localScale, itemName.origScale, Time.deltaTime*time);
-			itemDesc.transform.localScale = Vector3.Lerp(itemDesc.transform.localScale, itemDesc.origScale, Time.deltaTime*time);
+			itemName.transform.localScale = Vector3.Lerp(itemName.transform.localScale, itemName.origScale, Time.deltaTime*lerpVal);
+			itemDesc.transform.localScale = Vector3.Lerp(itemDesc.transform.localScale, itemDesc.origScale, Time.deltaTime*lerpVal);
 			if (settingsArr[inx].t == settingsType.noAds && (saveData.data.settings.getSettingsType() & settingsArr[inx].t) <= 0 && wizardMessages.currentMessage.currentType2 != messageType.wizardOK) {
 				if (Time.time-iaps.loadingTime > 0.5) {
 					itemDesc.transform.localScale = itemDesc.origScale*(1+Mathf.Sin(Time.time*7.5f)*0.05f);

@@ -3044,7 +3044,7 @@ public class tile:gameAsset
 							if (dir != holeDir.none){
 								Vector3 pos = getTilePos(i, j);
 								
-								hole theHole; theHole = default(hole);
+								hole theHole = new hole();
 								theHole.pos = pos;
 								theHole.dir = dir;
 								

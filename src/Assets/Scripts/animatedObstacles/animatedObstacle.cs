@@ -438,8 +438,7 @@ public class animatedObstacle : gameAsset
 			parent.obstacleGrid [i] [tempX] = obstacle.path;
 			
             if (!quality.lowQuality) {
-                Vector3 tP = tempP;
-                metal_sparks.trans.position = tP;
+                metal_sparks.trans.position = tempP;
                 metal_sparks.pe.Emit(3);
             }
 			
@@ -1029,7 +1028,7 @@ public class animatedObstacle : gameAsset
 		
 			
 		}  else if (type == animatedObstacleType.scroll) {
-			if ((int)saveData.data.questToView != 0) {
+			if (saveData.data.questToView != questType.none) {
 				showIndicator ();
 			} else {
 				hideIndicator();
@@ -1059,10 +1058,10 @@ public class animatedObstacle : gameAsset
 		else if(type == animatedObstacleType.chainsaw){
 			float startRandRange = 2.5f;
 			
-			Vector3 tempRot = trans.position;
+			Vector3 tempPos = trans.position;
 			if(state == animatedObstacleState.chainsawDown){
-				tempRot.y = Mathf.Lerp(tempRot.y, -0.050f, Time.deltaTime * 25);
-				tempRot.x = 0;
+				tempPos.y = Mathf.Lerp(tempPos.y, -0.050f, Time.deltaTime * 25);
+				tempPos.x = 0;
 				
 				for (int i=0; i<10; i++) {
 					if (((int)parent.obstacleGrid [this.i] [i] & (int)obstacle.chainsaw) > 0) {
@@ -1090,9 +1089,9 @@ public class animatedObstacle : gameAsset
 				
 				sound.chainsaw.volume = Mathf.Max(sound.chainsaw.volume, getSoundVol());
 				
-				tempRot.y = Mathf.Lerp(tempRot.y, 0.015f, Time.deltaTime * 25);
+				tempPos.y = Mathf.Lerp(tempPos.y, 0.015f, Time.deltaTime * 25);
 				if(time > 0.15f){
-					tempRot.x = Mathf.Sin(Time.time * 55) * 0.0175f;
+					tempPos.x = Mathf.Sin(Time.time * 55) * 0.0175f;
 				}
 				for (int i=0; i<10; i++) {
 					if (((int)parent.obstacleGrid [this.i] [i] & (int)obstacle.safe) > 0) {
@@ -1109,7 +1108,7 @@ public class animatedObstacle : gameAsset
 					time = 0;
 				}
 			}
-			trans.position = tempRot;
+			trans.position = tempPos;
 
 		}else if(type == animatedObstacleType.turbine){
 			float startRandRange = 0.750f;
