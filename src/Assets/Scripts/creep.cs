@@ -484,7 +484,7 @@ public class creep
 				{
 					desiredHeight = 0.05f;
 				}
-				else if(myObstacle == (obstacle)134217732)
+				else if(myObstacle == (obstacle.block | obstacle.water))
 				{
 					desiredHeight = 0.075f;
 				}
